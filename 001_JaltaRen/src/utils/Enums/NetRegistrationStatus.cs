@@ -1,0 +1,37 @@
+namespace JaltaRen.utils.Enums
+{
+    /// <summary>
+    /// Состояние регистрации модуля в сети связи
+    /// </summary>
+    public enum NetRegistrationStatus
+    {
+        /// <summary>
+        /// Не зарегистрирован в сети
+        /// </summary>
+        NotRegistered = 0,
+        /// <summary>
+        /// Есть регистрация в сети
+        /// </summary>
+        Registered = 1,
+        /// <summary>
+        /// Идёт поиск сети
+        /// </summary>
+        NetSearch = 2,
+        /// <summary>
+        /// Регистрация отклонена
+        /// </summary>
+        RegistrationRefused = 3,
+        /// <summary>
+        /// Непонятная ошибка
+        /// </summary>
+        UnknownErr = 4,
+        /// <summary>
+        /// Регистрация в роуминге
+        /// </summary>
+        ReistrationRouming = 5,
+        /// <summary>
+        /// Values jump from 5 to 15; a raw status of 6 to 14 casts to an unnamed value.
+        /// </summary>
+        SimNotFoundOrPin = 15
+    }
+}

@@ -1,0 +1,17 @@
+namespace JaltaRen.utils.Enums
+{
+    /// <summary>
+    /// Сим карта идентифицируется модемом 
+    /// </summary>
+    public enum SimDisc
+    {
+        /// <summary>
+        /// Нет информации о сим карте
+        /// </summary>
+        Undiscover = 0,
+        /// <summary>
+        /// Сим карта определена
+        /// </summary>
+        Discover = 1
+    }
+}

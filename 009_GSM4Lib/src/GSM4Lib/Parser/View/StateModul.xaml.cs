@@ -1,0 +1,19 @@
+using System.Windows;
+using System.Windows.Controls;
+
+namespace GSM4Lib.Parser.View
+{
+    /// <summary>
+    /// Логика взаимодействия для StateModul.xaml
+    /// </summary>
+	public partial class StateModul : UserControl
+    {
+        /// <summary>
+        /// Loads StateModul.xaml; the markup declares no content.
+        /// </summary>
+        public StateModul()
+        {
+            InitializeComponent();
+        }
+    }
+}
