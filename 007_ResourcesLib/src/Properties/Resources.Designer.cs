@@ -60,6 +60,15 @@ namespace ResourcesLib.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to JaltaRen.
+        /// </summary>
+        public static string MainTitle {
+            get {
+                return ResourceManager.GetString("MainTitle", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to List is empty.
         /// </summary>
         public static string EmptySmsList {
