@@ -1,4 +1,4 @@
-namespace JaltaRen.utils.Enums
+namespace ModulLib
 {
     /// <summary>
     /// Заголовок в теле сообщения
@@ -106,6 +106,16 @@ namespace JaltaRen.utils.Enums
         /// <summary>
         /// Pdp Context
         /// </summary>
-        PdpContext = 96
+        PdpContext = 96,
+        /// <summary>
+        /// Запросы (команда 2F), а не заголовки параметров: значения вне диапазона заголовков
+        /// </summary>
+        StatusRequest = 1001,
+        ExtendedStatusRequest = 1002,
+        ImeiRequest = 1003,
+        IpRequest = 1004,
+        IccidRequest = 1005,
+        Ipv6Request = 1006,
+        Ipv4Request = 1007
     }
 }

@@ -1,4 +1,4 @@
-using JaltaRen.Properties;
+using ResourcesLib.Properties;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
