@@ -36,7 +36,7 @@ namespace DirectChannel
         private const byte STX = 2;
         private const byte ETX = 3;
         private const byte ACK = 6;
-        private const byte NAK = 15;
+        private const byte NAK = 0x15;
         private const byte CR = 13;
         private const byte LF = 10;
 
@@ -752,8 +752,9 @@ namespace DirectChannel
         {
             string responceString;
             Read(string.Format("MODEL()"), true, out responceString);
-            // Bit 0x100 of the MODEL value marks a meter without a GSM module.
-            if ((Convert.ToInt32(GetOneValue(responceString)) & 0x100) > 0)
+            // Bit 0x100 of the MODEL value (hex, as GetPortNumberForSpds reads it) marks a meter
+            // without a GSM module.
+            if ((Convert.ToInt32(GetOneValue(responceString), 16) & 0x100) > 0)
             {
                 CloseSession();
                 CommInterface.RecognizeResult(RESIVE_RESULTS.METER_WITHOUT_GSM, "");

@@ -1,4 +1,4 @@
-using Logger;
+using MyLogger;
 
 namespace BootTool.Model.Exchange
 {

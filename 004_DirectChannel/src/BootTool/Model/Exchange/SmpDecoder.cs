@@ -180,7 +180,7 @@ namespace BootTool.Model.Exchange
             s64 = (Int64)iCurVal;
 
             if ((iSrc & 0x40) > 0) // bit 6 is sign bit => negative value
-                s64 |= ((Int64)(-1) << (SMP_VAL_SHIFT * iK));
+                s64 |= ((Int64)(-1) << Math.Min(SMP_VAL_SHIFT * (iK + 1), 63)); // sign fills the bits above the iK + 1 groups read
 
             pSrc.RemoveRange(0, iK + 1);
         }

@@ -1,5 +1,5 @@
 using BootTool.Model.Exchange;
-using Logger;
+using MyLogger;
 
 namespace General.Protocols.SMP
 {

@@ -16,7 +16,8 @@ namespace MeterLibrary.Protocols.ProtocolSMP
         //длинна массива
         private int len;
         
-        public static readonly Encoding WIN1251_ENCODING = Encoding.GetEncoding(1251);
+        // .NET (Core) knows code page 1251 only through CodePagesEncodingProvider.
+        public static readonly Encoding WIN1251_ENCODING = CodePagesEncodingProvider.Instance.GetEncoding(1251);
 
         /// <summary>
         /// получить первый байт из массива (первые 8 бит)
