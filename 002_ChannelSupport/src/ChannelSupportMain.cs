@@ -25,7 +25,7 @@ namespace ChannelSupport
         public static void LoadAssembly()
         {
             var files = Directory.GetFiles(Directory.GetCurrentDirectory(), "*.dll", SearchOption.AllDirectories)
-                .Where(x => x.Contains(@"\Channels"));
+                .Where(x => x.Contains(Path.DirectorySeparatorChar + "Channels"));
             StringBuilder sb = new StringBuilder();
             sb.AppendLine(Directory.GetCurrentDirectory());
             foreach (var file in files)

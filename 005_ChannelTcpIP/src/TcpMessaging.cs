@@ -301,8 +301,8 @@ namespace ChannelTcpIP
                                     flag = true;
                                     break;
                                 }
-                                list3.Add(Encoding.ASCII.GetString(array2));
-                                Logger.WriteLog("<--- " + Encoding.ASCII.GetString(array2), LogType.ExchangeLog, LogsLevel.Info);
+                                list3.Add(Encoding.ASCII.GetString(array2, 0, task2.Result));
+                                Logger.WriteLog("<--- " + list3[0], LogType.ExchangeLog, LogsLevel.Info);
                                 flag = true;
                                 break;
                             }
@@ -334,7 +334,7 @@ namespace ChannelTcpIP
                     messagingResult = OnOnceSendMessage?.Invoke(null, list3[0], ModulePlatform);
                     stopwatch2.Stop();
                     Console.WriteLine(stopwatch2.ElapsedMilliseconds);
-                    if (messagingResult != null && messagingResult.Result != ENResult.OK)
+                    if (messagingResult != null && messagingResult.Result != Results.Success)
                     {
                         result = messagingResult;
                         return result;
@@ -344,9 +344,9 @@ namespace ChannelTcpIP
             }
             catch (Exception ex)
             {
-                // A disposed stream means either the watchdog or the token closed it; IStopThis
-                // tells which.
-                if (ex.InnerException?.GetBaseException() is ObjectDisposedException)
+                // A disposed stream (on .NET Core a read aborted by closing it) means either the
+                // watchdog or the token closed it; IStopThis tells which.
+                if (ex.InnerException?.GetBaseException() is ObjectDisposedException or SocketException { SocketErrorCode: SocketError.OperationAborted })
                 {
                     if (IStopThis)
                     {
@@ -397,6 +397,16 @@ namespace ChannelTcpIP
         }
 
         public MessagingResult LoadFromSim()
+        {
+            return MessagingResult.Error(Resources.Lang_NotSupportInChannel);
+        }
+
+        public MessagingResult LoadFromStorage(byte storage, bool onlyData)
+        {
+            return MessagingResult.Error(Resources.Lang_NotSupportInChannel);
+        }
+
+        public MessagingResult ClearSmsStorage(byte storage)
         {
             return MessagingResult.Error(Resources.Lang_NotSupportInChannel);
         }
