@@ -211,7 +211,7 @@ namespace GsmModemChannel
                     return MessagingResult.Error(Resources.Error_Modem_EmptyComPort);
 
                 var checkSet = CheckNewConnectionSettings();
-                if (checkSet.Result != ChannelBase.SendingResult.Success)
+                if (checkSet.Result != ChannelBase.Results.Success)
                     return checkSet;
 
                 if (connection != null && connection.IsOpen())
@@ -341,7 +341,7 @@ namespace GsmModemChannel
             // The storage is switched before anything else; on failure the connection is closed
             // and unsubscribed.
             var result1 = ChangeSmsStorage(SettingsCurrent.Storage);
-            if (result1.Result != ChannelBase.SendingResult.Success)
+            if (result1.Result != ChannelBase.Results.Success)
             {
                 connection.Close();
                 connection.LoglineAdded -= Connection_LoglineAdded;
@@ -378,7 +378,7 @@ namespace GsmModemChannel
 
                     var sbMsg = new StringBuilder();
 
-                    if (result.Result != ChannelBase.SendingResult.Success)
+                    if (result.Result != ChannelBase.Results.Success)
                         return result;
 
                     if (string.IsNullOrEmpty(item.Value.Item1))
@@ -387,11 +387,11 @@ namespace GsmModemChannel
                     // Runs before every message with the total count. Storage is cleared whenever
                     // the stored count plus that total reaches capacity.
                     result = PrepearStorageBeforeSendSmsNew(m_SendSms.Count);
-                    if (result.Result != ChannelBase.SendingResult.Success)
+                    if (result.Result != ChannelBase.Results.Success)
                         return result;
 
                     result = SendSms(item.Value.Item1, phoneNumber);
-                    if (result.Result != ChannelBase.SendingResult.Success)
+                    if (result.Result != ChannelBase.Results.Success)
                         return result;
 
 
@@ -400,7 +400,7 @@ namespace GsmModemChannel
                     // Received text is appended after this header, so the log entry holds both
                     // directions.
                     result = ReadAnswer(token, phoneNumber,ref sbMsg);
-                    if (result.Result == ChannelBase.SendingResult.Success)
+                    if (result.Result == ChannelBase.Results.Success)
                     {
                         itemMsg.Item3 = sbMsg.ToString();
                         perMsgInfo[phoneNumber].Add(itemMsg);
@@ -410,7 +410,7 @@ namespace GsmModemChannel
 
                         // A non-success result from the handler stops the remaining messages.
                         var resultOnSend = OnOnceSendMessage?.Invoke(phoneNumber, answer, ModulePaltform);
-                        if (resultOnSend != null && resultOnSend.Result != ChannelBase.SendingResult.Success)
+                        if (resultOnSend != null && resultOnSend.Result != ChannelBase.Results.Success)
                             return resultOnSend;
                     }
                     else
@@ -468,9 +468,9 @@ namespace GsmModemChannel
         
         /// <summary>
         /// Polls once per second for a reply from currentphoneNumber, checking cancellation before
-        /// each wait. Only with WaitInterval Infinite is the elapsed time compared with
-        /// WaiteResponse; "60" ends after the first poll past 60 s. Other values keep polling until
-        /// a reply, a cancellation or an exception.
+        /// each wait. Only with WaitInterval Seconds (the panel's time limit) is the elapsed time
+        /// compared with WaiteResponse; "60" ends after the first poll past 60 s. Other values keep
+        /// polling until a reply, a cancellation or an exception.
         /// </summary>
         private MessagingResult ReadAnswer(CancellationToken token, string currentphoneNumber, ref StringBuilder sb)
         {
@@ -496,7 +496,7 @@ namespace GsmModemChannel
                         return ProcessIncomingMessage(data);
                     }
 
-                    if (SettingsCurrent.WaitInterval != WaitIntervalType.Infinite)
+                    if (SettingsCurrent.WaitInterval != WaitIntervalType.Seconds)
                         continue;
 
                     // int.Parse throws on non-numeric text, and the catch turns that into an error
@@ -592,11 +592,10 @@ namespace GsmModemChannel
                 int maxMessageCount = MAX_SMS_ON_SIM; 
                 try
                 {
-                    // Reads the last of seven characters starting at the storage name as a single
-                    // digit. "SM",3,5 gives 5; "SM",12,30 ends in a comma, so the parse throws and
-                    // 5 is kept.
+                    // Reads the total that follows the storage name and its used count: "SM",12,30
+                    // gives 30. A reply without it throws, and 5 is kept.
                     if(idx > -1)
-                        maxMessageCount = Int32.Parse(result.Substring(idx,7)[result.Substring(idx,7).Length -1].ToString());
+                        maxMessageCount = Int32.Parse(Regex.Match(result.Substring(idx), "^\\w+\",\\d+,(\\d+)").Groups[1].Value);
                 }
                 catch (Exception e)
                 {
@@ -607,7 +606,7 @@ namespace GsmModemChannel
                 if (oldSmsQuantity + needSendSmsCount >= maxMessageCount)
                 {
                     var result1 = DeleteAllSms(SettingsCurrent.Storage);
-                    if (result1.Result != SendingResult.Success)
+                    if (result1.Result != Results.Success)
                         return result1;
                 }
                 return MessagingResult.Success(null);
@@ -837,7 +836,7 @@ namespace GsmModemChannel
                 if (connection == null || !connection.IsOpen())
                 {
                     var result = Open();
-                    if (result.Result != ChannelBase.SendingResult.Success)
+                    if (result.Result != ChannelBase.Results.Success)
                         return result;
                 }
                 string preferredSmsMessageStorage = GetPrefferedSMSMessageStorage(storageType);
@@ -878,7 +877,7 @@ namespace GsmModemChannel
                 if (connection == null || !connection.IsOpen())
                 {
                     var result = Open();
-                    if (result.Result != ChannelBase.SendingResult.Success)
+                    if (result.Result != ChannelBase.Results.Success)
                         return result;
                 }
 
@@ -985,7 +984,7 @@ namespace GsmModemChannel
                 if (connection == null || !connection.IsOpen())
                 {
                     var result = Open();
-                    if (result.Result != ChannelBase.SendingResult.Success)
+                    if (result.Result != ChannelBase.Results.Success)
                         return result;
                 }
 

@@ -61,12 +61,13 @@ namespace GsmModemChannel
             str.AppendLine(SMS_TEXT_LINE);
             foreach (var message in messages)
             {
-                str.Clear();
-                str.AppendLine(string.Format("{0}: {1}", Resources.Lng_IndexFormat, message.Index));
-                str.AppendLine(Resources.Lng_SavedInFormat + ": " + message.Storage);
-                str.AppendLine(Resources.Lng_MessageStatusFormat + ": " + StatusToString(message.Status));
+                str.AppendLine(string.Format(Resources.Lng_IndexFormat, message.Index));
+                str.AppendLine(string.Format(Resources.Lng_SavedInFormat, message.Storage));
+                str.AppendLine(string.Format(Resources.Lng_MessageStatusFormat, StatusToString(message.Status)));
                 str.Append(GetMessageDetaile(message.Data));
                 villages.Add(str.ToString());
+                // Cleared after each entry, so the count header opens the first one.
+                str.Clear();
             }
             return villages;
         }
@@ -122,7 +123,7 @@ namespace GsmModemChannel
                 str.AppendLine(Resources.Lng_StatusMain);
                 str.AppendLine(Resources.Lng_Recipient + ": " + pdu4.RecipientAddress);
                 str.AppendLine(string.Format("{0}: {1}", Resources.Lng_Status, pdu4.Status));
-                str.AppendLine(string.Format("{0}: {1}", Resources.Lng_Timestamp, pdu4.DischargeTime));
+                str.AppendLine(string.Format(Resources.Lng_Timestamp, pdu4.DischargeTime));
                 str.AppendLine(string.Format("{0}: {1}", Resources.Lng_MessageRef, pdu4.MessageReference));
                 str.AppendLine(SMS_TEXT_LINE);
             }
@@ -130,7 +131,7 @@ namespace GsmModemChannel
             {
                 // A null pdu matches none of the type checks and reaches this line, where GetType
                 // throws. Data must therefore be set.
-                str.AppendLine(string.Format("{0}: {1}", Resources.Lng_UnknownMessageType, pdu.GetType()));
+                str.AppendLine(string.Format(Resources.Lng_UnknownMessageType, pdu.GetType()));
             }
             return str.ToString();
         }

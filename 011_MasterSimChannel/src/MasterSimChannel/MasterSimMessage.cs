@@ -215,7 +215,7 @@ namespace MasterSimChannel
                     return MessagingResult.Error(Resources.Error_Modem_EmptyComPort);
                 }
                 var result = this.CheckNewConnectionSettings();
-                if (result.Result != MessagingResult.OpeningResult.Success) return result;
+                if (result.Result != Results.Success) return result;
 
 
                 if ((this.connection != null) && (this.connection.IsOpen()))
@@ -239,7 +239,7 @@ namespace MasterSimChannel
                 // A storage selection failure also closes the port, so Open leaves the port open
                 // only on full success.
                 var chandeRes = this.ChangeSmsStorage(this.SettingsCurrent.Storage);
-                if (chandeRes.Result != MessagingResult.OpeningResult.Success)
+                if (chandeRes.Result != Results.Success)
                 {
                     this.connection.Close();
                     return chandeRes;
@@ -310,7 +310,7 @@ namespace MasterSimChannel
 
             try
             {
-                string resStr = connection.GetProtocol().ExecAndReceiveAnything(string.Format("AT+CPMS=\"{0}\"", "SM"), "OK");
+                string resStr = connection.GetProtocol().ExecAndReceiveAnything(string.Format("AT+CPMS=\"{0}\"", strSmsStorageType), "OK");
 
                 if (resStr.Contains("ERROR"))
                 {
@@ -406,20 +406,20 @@ namespace MasterSimChannel
                 if (this.connection == null || !this.connection.IsOpen())
                 {
                     res = Open();
-                    if (res.Result != MessagingResult.OpeningResult.Success)
+                    if (res.Result != Results.Success)
                         return res;
                 }
 
                 // The SIM is wiped first so the stored set is exactly this batch.
                 res = DeleteAllSms(SmsStorageType.Sim);
-                if (res.Result != MessagingResult.OpeningResult.Success)
+                if (res.Result != Results.Success)
                     return res;
 
                 // Stops at the first part that fails. Parts saved before it stay on the SIM.
                 foreach (string s in sms)
                 {
                     res = SaveSmsToSim(s, phoneNumber);
-                    if (res.Result != MessagingResult.OpeningResult.Success)
+                    if (res.Result != Results.Success)
                         return res;
                 }
 
@@ -443,7 +443,7 @@ namespace MasterSimChannel
                 if (this.connection == null || !this.connection.IsOpen())
                 {
                     MessagingResult res = Open();
-                    if (res.Result != MessagingResult.OpeningResult.Success)
+                    if (res.Result != Results.Success)
                     {
                         return res;
                     }
@@ -495,7 +495,7 @@ namespace MasterSimChannel
             // for UCS2 coding. The data length and the data follow.
             SmsSubmitPdu sms = new SmsSubmitPdu("000100" + codSavedPhoneNum + "0008" + quantOfString + smsText, true, -1);
             MessagingResult res = ChangeModemMessageStorage(SmsStorageType.Sim);
-            if (res.Result != MessagingResult.OpeningResult.Success)
+            if (res.Result != Results.Success)
             {
                 return res;
             }
@@ -520,7 +520,7 @@ namespace MasterSimChannel
             if (SettingsCurrent != null)
             {
                 res = ChangeModemMessageStorage(SettingsCurrent.Storage);
-                if (res.Result != MessagingResult.OpeningResult.Success)
+                if (res.Result != Results.Success)
                 {
                     return res;
                 }
@@ -561,7 +561,7 @@ namespace MasterSimChannel
             if (connection == null || !connection.IsOpen())
             {
                 MessagingResult res = Open();
-                if (res.Result != MessagingResult.OpeningResult.Success)
+                if (res.Result != Results.Success)
                 {
                     return res;
                 }
@@ -597,7 +597,7 @@ namespace MasterSimChannel
                 if (connection == null || !connection.IsOpen())
                 {
                     MessagingResult res = Open();
-                    if (res.Result != MessagingResult.OpeningResult.Success)
+                    if (res.Result != Results.Success)
                     {
                         return res;
                     }
@@ -663,7 +663,7 @@ namespace MasterSimChannel
                 if (connection == null || !connection.IsOpen())
                 {
                     MessagingResult res = Open();
-                    if (res.Result != MessagingResult.OpeningResult.Success)
+                    if (res.Result != Results.Success)
                     {
                         return res;
                     }

@@ -1,0 +1,25 @@
+using System;
+using System.Windows.Controls;
+using MasterSimChannel.SettingPanel.ViewModel;
+
+namespace MasterSimChannel.SettingPanel.View
+{
+    /// <summary>
+    /// Модем, COM-порт, скорость, хранилище SMS и тайм-аут; данные - в LeftPanelViewModel.
+    /// </summary>
+    public partial class LeftSettingPanel : UserControl
+    {
+        public LeftSettingPanel()
+        {
+            InitializeComponent();
+        }
+
+        /// <summary>
+        /// Список COM-портов перечитывается при каждом раскрытии.
+        /// </summary>
+        private void ComPort_DropDownOpened(object sender, EventArgs e)
+        {
+            (DataContext as LeftPanelViewModel)?.UpdateComboBoxList(sender, e);
+        }
+    }
+}
