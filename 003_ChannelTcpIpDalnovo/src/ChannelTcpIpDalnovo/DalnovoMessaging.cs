@@ -9,6 +9,7 @@ using System.IO;
 using Newtonsoft.Json;
 using System.Threading;
 using System.Diagnostics;
+using ChannelTcpIP;
 
 namespace ChannelTcpIpDalnovo
 {
@@ -383,7 +384,7 @@ namespace ChannelTcpIpDalnovo
                         while (stopWatch.ElapsedMilliseconds <= 30000);
 
                         if (!answerResult)
-                            return MessagingResult.Error(ResourcesLib.Properties.Resources.TIME_OUT_MODULE);
+                            continue;
                         else
                         {
                                 // The handler receives only this message's reply, because response
@@ -392,13 +393,15 @@ namespace ChannelTcpIpDalnovo
                                 // null result lets it continue.
                                 messagingResult = this.OnOnceSendMessage?.Invoke(null, response[0], ModulePlatform);
                             
-                            if (messagingResult != null && messagingResult.Result != Operation.Success)
+                            if (messagingResult != null && messagingResult.Result != Results.Success)
                                 return messagingResult;
 
                             response.Clear();
                             break;
                         }
                     }
+                    if (!answerResult)
+                        return MessagingResult.Error(ResourcesLib.Properties.Resources.TIME_OUT_MODULE);
                 }
             }
             catch (Exception ex)
@@ -413,7 +416,7 @@ namespace ChannelTcpIpDalnovo
             try
             {
                 MessagingResult messagingResult = this.Open();
-                if (messagingResult.Result != Operation.Success)
+                if (messagingResult.Result != Results.Success)
                     return messagingResult;
 
                 List<string> response = new List<string>();
@@ -446,7 +449,7 @@ namespace ChannelTcpIpDalnovo
                         while (stopWatch.ElapsedMilliseconds <= 10000);
 
                         if (answerResult)
-                            return MessagingResult.Success(response);
+                            break;
                     }
                     if (!answerResult)
                         return MessagingResult.Error(ResourcesLib.Properties.Resources.TIME_OUT_MODULE);
@@ -496,7 +499,7 @@ namespace ChannelTcpIpDalnovo
             try
             {
                 MessagingResult messagingResult = this.Open();
-                if (messagingResult.Result != Operation.Success)
+                if (messagingResult.Result != Results.Success)
                     return messagingResult;
 
                 List<byte[]> response = new List<byte[]>();
@@ -525,7 +528,7 @@ namespace ChannelTcpIpDalnovo
                         while (stopWatch.ElapsedMilliseconds <= 10000);
 
                         if (answerResult)
-                            return MessagingResult.Success(response);
+                            break;
                     }
                     if (!answerResult)
                         return MessagingResult.Error(ResourcesLib.Properties.Resources.TIME_OUT_MODULE);
@@ -543,7 +546,7 @@ namespace ChannelTcpIpDalnovo
             try
             {
                 MessagingResult messagingResult = this.Open();
-                if (messagingResult.Result != Operation.Success)
+                if (messagingResult.Result != Results.Success)
                     return messagingResult;
 
                 List<string> response = new List<string>();
@@ -623,7 +626,7 @@ namespace ChannelTcpIpDalnovo
                         while (stopWatch.ElapsedMilliseconds <= 30000);
 
                         if (answerResult)
-                            return MessagingResult.Success(response);
+                            break;
                     }
                     if (!answerResult)
                         return MessagingResult.Error(ResourcesLib.Properties.Resources.TIME_OUT_MODULE);
@@ -664,6 +667,16 @@ namespace ChannelTcpIpDalnovo
         /// </summary>
         /// <returns>Загруженные смс сообщения</returns>
         public MessagingResult LoadFromSim()
+        {
+            return MessagingResult.Error(ResourcesLib.Properties.Resources.Lang_NotSupportInChannel);
+        }
+
+        public MessagingResult LoadFromStorage(byte storage, bool onlyData)
+        {
+            return MessagingResult.Error(ResourcesLib.Properties.Resources.Lang_NotSupportInChannel);
+        }
+
+        public MessagingResult ClearSmsStorage(byte storage)
         {
             return MessagingResult.Error(ResourcesLib.Properties.Resources.Lang_NotSupportInChannel);
         }
