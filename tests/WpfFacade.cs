@@ -11,6 +11,10 @@ using System.Reflection.PortableExecutable;
 using System.Runtime.CompilerServices;
 using System.Runtime.Loader;
 
+// ChannelSupportMain and ModulLibSupportClass fill static lists, as the program does once at start:
+// test classes that load them must not run side by side.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace JaltaRen.Tests
 {
     /// <summary>
@@ -19,12 +23,14 @@ namespace JaltaRen.Tests
     /// derives from UserControl. When the runtime asks for a WPF assembly, this emits an empty facade of it
     /// that holds the types the built assemblies name (classes, enums for value types, interfaces with the
     /// methods that are implemented explicitly). Nothing WPF runs: a test that touches a WPF member fails.
+    /// WindowsBase can't be answered here (the runtime's own WindowsBase 4.0.0.0 refuses the request):
+    /// tests/WindowsBase stands in for it from the start.
     /// </summary>
     internal static class WpfFacade
     {
         private static readonly string[] WpfAssemblies =
         {
-            "PresentationFramework", "PresentationCore", "WindowsBase", "System.Xaml", "UIAutomationTypes",
+            "PresentationFramework", "PresentationCore", "System.Xaml", "UIAutomationTypes",
             "UIAutomationProvider", "ReachFramework", "System.Windows.Forms", "System.Windows.Forms.Primitives",
             "System.Drawing.Common", "System.Windows.Controls.Ribbon", "PresentationFramework.Aero2",
         };

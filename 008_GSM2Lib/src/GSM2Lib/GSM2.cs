@@ -6,7 +6,7 @@ using System.Windows.Controls;
 using ModulLib;
 using CommunicationModule.View.ExpertMode;
 using CommunicationModule.ViewModel.ExpertMode;
-using ResourceLib;
+using ResourcesLib;
 using System.Windows;
 using Newtonsoft.Json;
 using ChannelBase;
@@ -136,7 +136,7 @@ namespace GSM2Lib
 
         public List<ChannelBase.IChannel> Channels { get; set; }
 
-        public string ModulName { get; } = "GSM 2G";
+        public string ModulName { get; } = "GSM II";
 
         public List<ChannelBase.SendingChannel> ModulAvaibleChannel { get; set; } = new List<ChannelBase.SendingChannel>
         {

@@ -1397,7 +1397,7 @@ namespace GSM2Lib.ViewModel
                             // the status answer out of the settings applied below.
                             ParseStatusResponce.StatusDiscCollection[0].IncomeOriginalString.Clear();
                             tempSend.Clear();
-                            tempSend.AddRange(TextCreator.GainTextForReadSettingAll(this.MainClass.AccessPassword));
+                            tempSend.Add(TextCreator.GainTextForReadSettingAll(this.MainClass.AccessPassword));
                             message = Send(MainClass.SelectedChannel, tempSend);
                             if (message.Result != Results.OK)
                             {
@@ -2021,11 +2021,12 @@ namespace GSM2Lib.ViewModel
 
         /// <summary>
         /// Blocks the caller, polling every 100 ms, until the background exchange has stored the
-        /// Scope of the first status entry.
+        /// Scope of the first status entry, or has ended without it (then null is returned).
         /// </summary>
         public Scsd GetScsd()
         {
             Scsd res = null;
+            IsExecute = true;
             ExecuteMessaging(() =>
             {
                 MessagingResult message = MessagingResult.Success();
@@ -2048,7 +2049,7 @@ namespace GSM2Lib.ViewModel
                 }
                 return message;
             });
-            while (res == null)
+            while (res == null && IsExecute)
             {
                 Thread.Sleep(100);
             }

@@ -11,6 +11,7 @@ using System.Windows;
 using System.Text;
 using System.Text.RegularExpressions;
 using GSM4Lib.Parser.ViewModel;
+using JaltaRen.utils.Enums;
 using System.Globalization;
 
 namespace GSM4Lib.Parser

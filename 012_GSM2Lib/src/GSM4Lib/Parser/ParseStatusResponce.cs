@@ -8,6 +8,7 @@ using System.Linq;
 using System.Text;
 using System.Windows.Media;
 using GSM4Lib.Parser.ViewModel;
+using JaltaRen.utils.Enums;
 
 namespace GSM4Lib.Parser
 {

@@ -221,7 +221,6 @@ namespace GSM4Lib.Util
 
                 if (gsFrame.ConnectionChannelSend)
                 {
-                    // The connection channel here is 0x44; CreateTextForSms uses 0x22 instead.
                     Parameter parameter = MainClass.model.Parameters.FirstOrDefault(x => x.Header == 0x44);
                     if (parameter != null)
                     {
@@ -1211,8 +1210,7 @@ namespace GSM4Lib.Util
 
 
         /// <summary>
-        /// Same selection as CreateTextForDirect, except that the connection channel is 0x22 and
-        /// there is no NTP group.
+        /// Same selection as CreateTextForDirect, except that there is no NTP group.
         /// </summary>
         public static List<string> CreateTextForSms(string password, NB01 MainClass, NB01FrameVM gsFrame = null)
         {
@@ -1266,7 +1264,7 @@ namespace GSM4Lib.Util
 
                 if (gsFrame.ConnectionChannelSend)
                 {
-                    ModulLib.Parametr parameter = MainClass.model.Parameters.FirstOrDefault(x => x.Header == 0x22);
+                    ModulLib.Parametr parameter = MainClass.model.Parameters.FirstOrDefault(x => x.Header == 0x44);
                     if (parameter != null)
                     {
                         parametersToSend.Add(parameter);

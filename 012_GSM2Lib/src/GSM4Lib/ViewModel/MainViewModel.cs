@@ -1430,9 +1430,9 @@ namespace GSM4Lib.ViewModel
             ShowSmsUserControl showSms = new ShowSmsUserControl();
             ShowSmsTextVM vm;
             if (MainClass.SelectedChannel == SendingChannel.MasterSim || 
-                MainClass.SelectedChannel == SendingChannel.OnlyText)
+                MainClass.SelectedChannel == SendingChannel.SmsModem)
             {
-                // MasterSim and OnlyText build message maps, and only the message text (Item1) of
+                // MasterSim and SmsModem build message maps, and only the message text (Item1) of
                 // each entry is shown.
                 var toSendModem = GetTextForSend(MainClass.SelectedChannel, false) as Dictionary<int, (string, string)>;
                 List<string> toSendModemOnlyText = new List<string>();
@@ -1694,7 +1694,7 @@ namespace GSM4Lib.ViewModel
             res = channel.Open();
             if (res.Result != Results.Success)
                 return res;
-            res = channel.Send(sms, MainClass.modul.Platforms[0], Token, null, null);
+            res = channel.Send(sms, MainClass.modul.Platforms[0], Token, null, null, true);
             // WrongModule falls through to the empty-reply check, so an empty reply turns it into
             // the NothingRecive error.
             if (res.Result != Results.Success && res.Result != Results.WrongModule)
@@ -1711,7 +1711,7 @@ namespace GSM4Lib.ViewModel
             res = channel.Open();
             if (res.Result != Results.Success)
                 return res;
-            res = channel.Send(sms, MainClass.modul.Platforms[0], Token, null, null);
+            res = channel.Send(sms, MainClass.modul.Platforms[0], Token, null, null, true);
             // WrongModule is returned here unchanged, as in SendDirectRead.
             if (res.Result != Results.Success)
                 return res;

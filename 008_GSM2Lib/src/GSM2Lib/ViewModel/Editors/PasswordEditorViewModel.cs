@@ -1,4 +1,3 @@
-using OblatiaCustomControls;
 using ModulLib;
 using Newtonsoft.Json;
 using ResourcesLib;

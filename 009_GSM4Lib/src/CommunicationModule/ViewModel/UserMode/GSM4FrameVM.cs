@@ -6,7 +6,7 @@ using System.Windows.Threading;
 using System.Timers;
 using System.Windows.Input;
 using GSM4Lib.Util;
-using GSM4Lib.Util.Validation;
+using JaltaRen.utils.validation;
 using System.Windows;
 using ModulLib;
 using Timer = System.Timers.Timer;
@@ -366,11 +366,12 @@ namespace CommunicationModule.ViewModel.UserMode
                 if (GetContainsHeaders().Any(x => x == ParamHeaders.GsmModuleModeWork))
                 {//mode 34 [0x22]
                     // This is the same reverse lookup as the SelectedIndexChannel getter, done by
-                    // hand. Example: device value 2 (Server) becomes position 2. If nothing
-                    // matches, the device value itself is kept as the position.
-                    uint tempChannelValues = Convert.ToUInt32(
+                    // hand on the low four bits (the mode; bits 4 to 7 hold the frequency).
+                    // Example: device value 0x22 (Server, frequency 2) becomes position 2. If
+                    // nothing matches, the device value itself is kept as the position.
+                    uint tempChannelValues = GetBitFrame(Convert.ToUInt32(
                                                 MainModulClass.model.Parameters.FirstOrDefault(x => x.Header == (byte)ParamHeaders.GsmModuleModeWork)
-                                                .GsmValues.Where(x => x.MarkForUserMode == 0).FirstOrDefault().Value);
+                                                .GsmValues.Where(x => x.MarkForUserMode == 0).FirstOrDefault().Value), 0, 4);
                     foreach (KeyValuePair<IndexChannel, ChannelValue> pair in ChannelIndexAndValue)
                     {
                         if ((uint)pair.Value == tempChannelValues)
@@ -1019,8 +1020,8 @@ namespace CommunicationModule.ViewModel.UserMode
                 uint index = 0;
                 if (CheckContainsParamInModel(ParamHeaders.GsmModuleModeWork))
                 {
-                    uint temp = Convert.ToUInt32(MainModulClass.model.Parameters.FirstOrDefault(x => x.Header == (byte)ParamHeaders.GsmModuleModeWork).GsmValues.Where(x => x.MarkForUserMode == 0).FirstOrDefault().Value);
-                    // Reverse lookup from device value to list position. Example: device value 6
+                    uint temp = GetBitFrame(Convert.ToUInt32(MainModulClass.model.Parameters.FirstOrDefault(x => x.Header == (byte)ParamHeaders.GsmModuleModeWork).GsmValues.Where(x => x.MarkForUserMode == 0).FirstOrDefault().Value), 0, 4);
+                    // Reverse lookup from the mode bits to list position. Example: device value 6
                     // (Client) gives 0, and 0 (SmsOnly) gives 3. A device value with no entry
                     // yields the default pair, whose key is 0, the Client position.
                     index = (uint)ChannelIndexAndValue.FirstOrDefault(x => (uint)x.Value == temp).Key;
@@ -1103,9 +1104,9 @@ namespace CommunicationModule.ViewModel.UserMode
                             break;
                     }
 
-                    // Writes the plain mode value from the map, so the frequency bits read by
-                    // SelectedIndexFrequ are 0 afterwards until that property is set again.
-                    Byte tempChannelValues = (Byte)ChannelIndexAndValue[(IndexChannel)value];
+                    // Writes the mode value from the map into the low four bits and keeps the
+                    // frequency bits read by SelectedIndexFrequ.
+                    Byte tempChannelValues = (Byte)((Byte)ChannelIndexAndValue[(IndexChannel)value] | (SelectedIndexFrequ << 4));
                     MainModulClass.model.Parameters.FirstOrDefault(x => x.Header == (byte)ParamHeaders.GsmModuleModeWork)
                         .GsmValues.Where(x => x.MarkForUserMode == 0).FirstOrDefault().Value = tempChannelValues;
                     OnPropertyChanged("SelectedIndexChannel");

@@ -9,7 +9,8 @@ namespace GSM4Lib.Parser.View
 	public partial class StateModul : UserControl
     {
         /// <summary>
-        /// Loads StateModul.xaml; the markup declares no content.
+        /// Loads StateModul.xaml: one block of status fields per StatusDiscConteiner of its
+        /// ParseStatusResponce.
         /// </summary>
         public StateModul()
         {

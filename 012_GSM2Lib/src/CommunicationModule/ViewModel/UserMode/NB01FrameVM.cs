@@ -6,7 +6,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 using GSM4Lib.Util;
-using GSM4Lib.Util.Validation;
+using JaltaRen.utils.validation;
 using NSwag.Collections;
 using ResourcesLib.Properties;
 

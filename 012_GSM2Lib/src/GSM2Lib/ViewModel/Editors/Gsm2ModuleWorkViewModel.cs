@@ -5,7 +5,6 @@ using System.Linq;
 using MVVMSupport;
 using ModulLib;
 using ResourcesLib.Properties;
-using Logger;
 
 namespace GSM2Lib.ViewModel.Editors
 {

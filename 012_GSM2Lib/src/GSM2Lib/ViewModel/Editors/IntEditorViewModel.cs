@@ -4,7 +4,6 @@ using System.Linq;
 using MVVMSupport;
 using ModulLib;
 using ResourcesLib;
-using Logger;
 
 
 namespace GSM2Lib.ViewModel.Editors

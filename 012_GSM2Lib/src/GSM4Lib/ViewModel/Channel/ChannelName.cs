@@ -1,4 +1,3 @@
-using GSM4Lib.ViewModel.Settings;
 using MVVMSupport;
 using NB01Lib;
 using ChannelBase;

@@ -6,7 +6,6 @@ using System.Windows.Controls;
 using ChannelBase;
 using System.Windows;
 using System.Xml.XPath;
-using GSM4Lib.Model.Settings;
 using NB01Lib;
 using MVVMSupport;
 using ModulLib;

@@ -1,0 +1,33 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+using CommunicationModule.ViewModel.UserMode;
+
+namespace CommunicationModule.View.UserMode
+{
+    /// <summary>
+    /// User-mode settings of the GSM IV module; the group switches go to the Click* handlers of
+    /// its GSM4FrameVM.
+    /// </summary>
+    public partial class GSM4Frame : UserControl
+    {
+        public GSM4Frame()
+        {
+            InitializeComponent();
+        }
+
+        private GSM4FrameVM Frame => DataContext as GSM4FrameVM;
+
+        private void ConnectionChannelCheckBox_Click(object sender, RoutedEventArgs e) => Frame?.ClickCheckBoxConnectionSettingIgnore(sender, e);
+
+        private void ConnectionChannelTitle_MouseLeftButtonUp(object sender, MouseButtonEventArgs e) => Frame?.ClickConnectionChannelSettingSend(sender, e);
+
+        private void GprsCheckBox_Click(object sender, RoutedEventArgs e) => Frame?.ClickGprsIgnore(sender, e);
+
+        private void GprsTitle_MouseLeftButtonUp(object sender, MouseButtonEventArgs e) => Frame?.ClickGprsSend(sender, e);
+
+        private void NewPasswordCheckBox_Click(object sender, RoutedEventArgs e) => Frame?.ClickNewPasswordIgnore(sender, e);
+
+        private void NewPasswordTitle_MouseLeftButtonUp(object sender, MouseButtonEventArgs e) => Frame?.ClickNewPasswordSend(sender, e);
+    }
+}
