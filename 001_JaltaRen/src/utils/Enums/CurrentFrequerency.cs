@@ -24,6 +24,16 @@ namespace JaltaRen.utils.Enums
         /// <summary>
         /// Диапазон 1900
         /// </summary>
-        MHz1900 = 4
+        MHz1900 = 4,
+        /// <summary>
+        /// Диапазоны LTE / NB-IoT (числа выбраны по порядку после MHz1900: разборщики сравнивают их в
+        /// одном switch с MHz900 и MHz1800)
+        /// </summary>
+        B1 = 5,
+        B3 = 6,
+        B5 = 7,
+        B7 = 8,
+        B8 = 9,
+        B20 = 10
     }
 }

@@ -30,6 +30,22 @@ namespace JaltaRen.utils.Enums
         /// </summary>
         TcpStaticIp = 11,
         /// <summary>
+        /// NB-IoT: соединение TCP со статическим IP (порт открыт), как TcpStaticIp
+        /// </summary>
+        TcpStaticIpOpenPort = 11,
+        /// <summary>
+        /// NB-IoT: подключение с TCP-сервером со статическим IP-адресом выполнено
+        /// </summary>
+        TcpStaticIpClientConnect = 12,
+        /// <summary>
+        /// NB-IoT: конфигурация канала передачи данных NIDD
+        /// </summary>
+        NiidConfig = 13,
+        /// <summary>
+        /// NB-IoT: ожидание создания канала передачи данных NIDD
+        /// </summary>
+        NiddWork = 14,
+        /// <summary>
         /// Обмен данными с ГЕО сервером
         /// </summary>
         GprsMiss = 15

@@ -10,6 +10,10 @@ namespace JaltaRen.utils.Enums
         /// </summary>
         Undiscover = 0,
         /// <summary>
+        /// NB-IoT (цифра MQTT расширенного состояния): выключено
+        /// </summary>
+        Off = 0,
+        /// <summary>
         /// Сим карта определена
         /// </summary>
         Discover = 1
