@@ -175,7 +175,7 @@ namespace GSM2Lib.Util
         /// и режим работы (LastSend 0x22) дописываются в последнее сообщение, если влезают, иначе идут
         /// отдельным. Прочие LastSend-параметры не уходят. Без параметров - одно сообщение "01..02" "03".
         /// </summary>
-        private static List<(string body, string labels)> CreateMessages(List<Parametr> parametersToSend, string password, int maxLength)
+        protected static List<(string body, string labels)> CreateMessages(List<Parametr> parametersToSend, string password, int maxLength)
         {
             string header = BEGINNING_SMS + GetModulPasswordInByte(password) + END_PASSWORD;
             List<(string body, string labels)> SmsList = new List<(string body, string labels)>();
