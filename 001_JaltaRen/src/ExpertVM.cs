@@ -1,28 +1,18 @@
 using ChannelBase;
-using ConverterJsonFromXml.Utilities;
-using ConverterJsonFromXml.ViewModels;
-using JaltaRen.utility;
-using JaltaRen.ViewModels;
-using GalaSoft.MvvmLight.Messaging;
 using ModulLib;
 using MyLogger;
 using Newtonsoft.Json;
-using ResourcesLib.strings.gsm_3_0;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Threading.Tasks;
 using System.Windows;
-using TUVHelpers;
-using TUVHelpers.MVVM;
-using Notifications.Wpf;
+using MVVMSupport;
 using WPFLocalizeExtension.Engine;
-using JaltaRen.utils.Export;
 using System.Net.Http;
 using ChannelSupport;
 using JaltaRen.utils.SmsSupporter;
-using ResourcesLib.strings.gsm_2_0;
 using ModulLibSupport;
 using NSwag;
 using NSwag.Collections;
@@ -135,7 +125,7 @@ namespace JaltaRen
 
       for (int i = 0; i < fileList.Length; i++)
       {
-        int lastSlashIndex = fileList[i].LastIndexOf('\\');
+        int lastSlashIndex = fileList[i].LastIndexOf(Path.DirectorySeparatorChar);
         string jsonName = fileList[i].Substring(lastSlashIndex + 1);
         jsonName = jsonName.Remove(jsonName.Length - 5); // удаление ".json" из конца
         JsonsName.Add(jsonName);

@@ -47,11 +47,11 @@ namespace JaltaRen
         private void GainConfigFiles()
         {
             string applicationPath = System.Reflection.Assembly.GetExecutingAssembly().Location;
-            applicationPath = applicationPath.Remove(applicationPath.LastIndexOf('\\'));
+            applicationPath = applicationPath.Remove(applicationPath.LastIndexOf(Path.DirectorySeparatorChar));
             var jfiles = Directory.GetFiles(jsonDirectoryPath);
             for (int i = 0; i < jfiles.Length; i++)
             {
-                int lio = jfiles[i].LastIndexOf('\\');
+                int lio = jfiles[i].LastIndexOf(Path.DirectorySeparatorChar);
                 string fileName = jfiles[i].Substring(lio + 1);
                 fileName = fileName.Remove(fileName.Length - 5);
                 JsonsName.Add(fileName);

@@ -7,7 +7,6 @@ using System.Security.Cryptography;
 using System.Windows.Threading;
 using System.Linq.Expressions;
 using ModulLibSupport;
-using ChannelSupport.BaseClasses;
 using ChannelBase;
 using ModulLib;
 using Newtonsoft.Json;
@@ -28,8 +27,8 @@ namespace JaltaRen
         {
             if (string.IsNullOrEmpty(ConfigFilesDirectory))
             {
-                var configFileDirectory = Directory.GetFiles(Directory.GetCurrentDirectory(), "*.json", SearchOption.AllDirectories).Where(x => x.Contains("\\Configuration files")).First();
-                ConfigFilesDirectory = configFileDirectory.Remove(configFileDirectory.LastIndexOf("\\"));
+                var configFileDirectory = Directory.GetFiles(Directory.GetCurrentDirectory(), "*.json", SearchOption.AllDirectories).Where(x => x.Contains(Path.DirectorySeparatorChar + "Configuration files")).First();
+                ConfigFilesDirectory = configFileDirectory.Remove(configFileDirectory.LastIndexOf(Path.DirectorySeparatorChar));
                 Model = new MainModel();
                 ChannelSupport.ChannelSupportMain.LoadAssembly();
                 Model.FillChannels();

@@ -1,6 +1,6 @@
 namespace JaltaRen.ViewModel
 {
-    using TUVHelpers.MVVM;
+    using MVVMSupport;
 
     public class HintInfoViewModel : ViewModelBase
     {

@@ -1,9 +1,7 @@
-using JaltaRen.Methods.Other;
-using JaltaRen.Methods.SettingsCreators;
 using JaltaRen.Properties;
 using JaltaRen.utils;
-using JaltaRen.utils.mvvm;
-using JaltaRen.View.Settings.GSM;
+using JaltaRen.utils.validation;
+using MVVMSupport;
 using JaltaRen.ViewModel.WindowVM;
 using MaterialDesignThemes.Wpf;
 using System.Windows.Media;
@@ -39,7 +37,7 @@ namespace JaltaRen.ViewModel
             set
             {
                 _number = value;
-                this.ValidationText(_number, "Number");
+                this.ValidationText(_number, "Number", new ValidationServicePhoneNumber());
                 OnPropertyChanged("Number");
             }
         }

@@ -2,11 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using MaterialDesignThemes.Wpf;
-using JaltaRen.NewLink.API;
 
-using TUVHelpers.MVVM;
+using MVVMSupport;
 using JaltaRen.ViewModel.WindowVM;
-using JaltaRen.Properties;
+using ResourcesLib.Properties;
 
 namespace JaltaRen.ViewModel
 {
@@ -23,7 +22,7 @@ namespace JaltaRen.ViewModel
 
         public List<string> SmsList;
 
-        private ObservableCollection<ShowSmsTextHelp> _SmsCollection = new ObservableCollection<ShowSmsTextHelp>();
+        private ObservableCollection<SendStringHelp> _SmsCollection = new ObservableCollection<SendStringHelp>();
 
         private ObservableCollection<int> _SmsIndex = new ObservableCollection<int>();
 
@@ -44,17 +43,18 @@ namespace JaltaRen.ViewModel
         /// </summary>
         public ShowSmsTextVM(List<string> smsList)
         {
+          SmsList = smsList;
           for (int i = 0; i < smsList.Count; i++)
             {
               // Labels are 1-based: the third message gets the SmsNumber resource text followed by
               // 3.
-              SmsCollection.Add(new ShowSmsTextHelp() { SmsIndex  = String.Format("{0}{1}", Resources.Lang_SmsNumber, i + 1), 
+              SmsCollection.Add(new SendStringHelp() { SmsIndex  = String.Format("{0}{1}", Resources.Lang_SmsNumber, i + 1), 
                   SmsText = smsList[i] } );
             }
         }
         #region Property
 
-        public ObservableCollection<ShowSmsTextHelp> SmsCollection
+        public ObservableCollection<SendStringHelp> SmsCollection
         {
             get { return _SmsCollection; }
             set { _SmsCollection = value;

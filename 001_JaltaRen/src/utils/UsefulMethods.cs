@@ -1,4 +1,5 @@
-using JaltaRen.Properties;
+using ResourcesLib.Properties;
+using ModulLib;
 using JaltaRen.utils.Localizaton;
 using System;
 using System.Collections.Generic;
@@ -467,36 +468,36 @@ namespace JaltaRen.utils
 
 
         /// <summary>
-        /// Display label for each message code. Each MsgCodes value may appear only once, because a
+        /// Display label for each message code. Each ParamHeaders value may appear only once, because a
         /// duplicate key throws TypeInitializationException on first use of UsefulMethods. The
         /// labels are read once, in the culture active at type initialisation.
         /// </summary>
         public static readonly Dictionary<byte, string> ParamsNames = new Dictionary<byte, string> {
-               {(byte)MsgCodes.NewPassword, Resources.Lang_NewPass},
-                { (byte)MsgCodes.Apn, Resources.Lang_Apn},
-                { (byte)MsgCodes.User, Resources.Lang_User},
-                {(byte)MsgCodes.Password, Resources.LangPsw },
-                {(byte)MsgCodes.Server, Resources.Lang_CommServIPorDNS},
-                {(byte)MsgCodes.Port, Resources.LangPort},
-                {(byte)MsgCodes.Reconnect, Resources.Lang_TimeRecc},
-                {(byte)MsgCodes.ReinitTime, Resources.Lang_TimeReinit},
-                {(byte)MsgCodes.Channels, Resources.Lang_ConnChannel},
-                {(byte)MsgCodes.NtpTime, Resources.LangNtp},
-                {(byte)MsgCodes.Geo, "GEO"},
-                {(byte)MsgCodes.Narodmon, Resources.Lang_NarodMon},
-                {(byte)MsgCodes.UserPass, Resources.Lang_UserPass},
-                {(byte)MsgCodes.UserNumb, Resources.Lang_UserNumb},
-                {(byte)MsgCodes.OperBalanceCmd, Resources.Lang_BalanceCheck},
-                {(byte)MsgCodes.SetAutoInfo, Resources.LangAutoInfo},
-                {(byte)MsgCodes.NetworkTec, Resources.Lang_ConnChannel}, //Строка подключения 
-                {(byte)MsgCodes.Mqttloader, Resources.Lang_MqttLoader},
-                {(byte)MsgCodes.Httploader, Resources.Lang_HttpLoader},
-                {(byte)MsgCodes.Mqttche, Resources.Lang_MqttSetting},
-                {(byte)MsgCodes.Wifiap, Resources.Lang_NetWork },
-                {(byte)MsgCodes.Wifiauth, Resources.Lang_AuthType },
-                 {(byte)MsgCodes.Wifiwork, Resources.Lang_CellularMode },
-                  {(byte)MsgCodes.Wifiband, Resources.Lang_OperatingFreq },
-                  {(byte)MsgCodes.Cont, Resources.Lang_PdpContext }
+               {(byte)ParamHeaders.NewPassword, Resources.Lang_NewPass},
+                { (byte)ParamHeaders.Apn, Resources.Lang_Apn},
+                { (byte)ParamHeaders.GprsUser, Resources.Lang_User},
+                {(byte)ParamHeaders.GprsPassword, Resources.LangPsw },
+                {(byte)ParamHeaders.IpOrDnsCommServ, Resources.Lang_CommServIPorDNS},
+                {(byte)ParamHeaders.TcpPortCommServ, Resources.LangPort},
+                {(byte)ParamHeaders.TimeReconnectToServ, Resources.Lang_TimeRecc},
+                {(byte)ParamHeaders.TimeReinitialize, Resources.Lang_TimeReinit},
+                {(byte)ParamHeaders.GsmModuleModeWork, Resources.Lang_ConnChannel},
+                {(byte)ParamHeaders.Ntp, Resources.LangNtp},
+                {(byte)ParamHeaders.Geo, "GEO"},
+                {(byte)ParamHeaders.Monitoring, Resources.Lang_NarodMon},
+                {(byte)ParamHeaders.UserPassword, Resources.Lang_UserPass},
+                {(byte)ParamHeaders.UserPhoneNumber, Resources.Lang_UserNumb},
+                {(byte)ParamHeaders.BalanceCheck, Resources.Lang_BalanceCheck},
+                {(byte)ParamHeaders.AvtoInfo, Resources.LangAutoInfo},
+                {(byte)ParamHeaders.NbIotModuleModeWork, Resources.Lang_ConnChannel}, //Строка подключения 
+                {(byte)ParamHeaders.MqttLoader, Resources.Lang_MqttLoader},
+                {(byte)ParamHeaders.HttpLoader, Resources.Lang_HttpLoader},
+                {(byte)ParamHeaders.MqttClientSetting, Resources.Lang_MqttSetting},
+                {(byte)ParamHeaders.NbIotNetType, Resources.Lang_NetWork },
+                {(byte)ParamHeaders.GsmAuthType, Resources.Lang_AuthType },
+                 {(byte)ParamHeaders.GsmCellularMode, Resources.Lang_CellularMode },
+                  {(byte)ParamHeaders.GsmFrequencyBands, Resources.Lang_OperatingFreq },
+                  {(byte)ParamHeaders.PdpContext, Resources.Lang_PdpContext }
         };
     }
 }

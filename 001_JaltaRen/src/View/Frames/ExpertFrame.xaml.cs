@@ -1,5 +1,3 @@
-using JaltaRen.View.UserControls;
-using JaltaRen.ViewModel.FrameVM;
 using MyLogger;
 using System.Windows;
 using System.Windows.Controls;

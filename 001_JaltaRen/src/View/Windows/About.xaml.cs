@@ -19,6 +19,11 @@ namespace JaltaRen.View.Windows
         public static About cMessageBox;
 
         /// <summary>
+        /// Версия программы (её сборки), которую показывает заголовок окна "О программе".
+        /// </summary>
+        public static string versionCS = typeof(About).Assembly.GetName().Version.ToString();
+
+        /// <summary>
         /// Modal: blocks until the window closes. Each call replaces the static reference with a
         /// new window.
         /// </summary>

@@ -41,18 +41,18 @@ namespace JaltaRen.View.Windows
 
         /// <summary>
         /// Creates the folder first if it is missing, so there is always something to open.
-        /// Process.Start with a folder path opens it in the Windows file browser.
+        /// Process.Start with a folder path, through the shell, opens it in the Windows file browser.
         /// </summary>
         private void OpenPlaceLog(object sender, RoutedEventArgs e)
         {
             if (Directory.Exists(PathToSaveStateOnClose))
             {
-                Process.Start(PathToSaveStateOnClose);
+                Process.Start(new ProcessStartInfo(PathToSaveStateOnClose) { UseShellExecute = true });
             }
             else
             {
                 Directory.CreateDirectory(PathToSaveStateOnClose);
-                Process.Start(PathToSaveStateOnClose);
+                Process.Start(new ProcessStartInfo(PathToSaveStateOnClose) { UseShellExecute = true });
             }
         }
 

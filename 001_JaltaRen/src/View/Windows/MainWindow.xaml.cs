@@ -1,6 +1,5 @@
 using JaltaRen.utils;
 using JaltaRen.View.Windows;
-using JaltaRen.ViewModel.FrameVM;
 using JaltaRen.ViewModel.WindowVM;
 using ChannelBase;
 using ChannelSupport;
@@ -98,6 +97,7 @@ namespace JaltaRen.View.Windows
             viewModel = new MainViewModel();
 
             this.DataContext = viewModel;
+            KeyDown += viewModel.OpenDebugLog;
         }
 
         public static void ShowUtil(nint wnd,System.Windows.Forms.Form form)

@@ -1,4 +1,3 @@
-using JaltaRen.View.UserControls.Sending;
 using MahApps.Metro.Controls;
 using System;
 using System.Windows;

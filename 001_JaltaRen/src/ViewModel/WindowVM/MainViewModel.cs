@@ -17,7 +17,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Resources;
-using NORRATECHelpers.MVVM;
+using MVVMSupport;
 using WPFLocalizeExtension.Engine;
 using System.Globalization;
 using System.Collections.Specialized;
@@ -53,11 +53,14 @@ namespace JaltaRen.ViewModel.WindowVM
         public MainViewModel()
         {
             _validationErrors = new Dictionary<string, ICollection<string>>();
-            _passwordService = new Service();
-            _ModuleTypes = jsonLoader.GetModuleTypes();
-            _ModuleNameShow = jsonLoader.GetModuleNameShow();
+            _passwordService = new ValidationServicePassword();
+            _ModuleTypes = jsonLoader.JsonsName;
+            _ModuleNameShow = jsonLoader.ModuleNames;
             _lang.CollectionChanged += _lang_CollectionChanged;
             Password = Properties.Settings.Default.Password;
+            // The saved module type is loaded at start when the selector still offers it.
+            if (_ModuleNameShow.Contains(_SelectedModuleTypeShow))
+                SelectedModuleTypeShow = _SelectedModuleTypeShow;
         }
 
         private void _lang_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
@@ -184,7 +187,7 @@ namespace JaltaRen.ViewModel.WindowVM
             }
         }
 
-        ObservableCollection<CultureInfo> _lang = new ObservableCollection<CultureInfo>(WPFLocalizeExtension.Engine.LocalizeDictionary.Instance.SupportedCultures);
+        ObservableCollection<CultureInfo> _lang = new ObservableCollection<CultureInfo>(WPFLocalizeExtension.Engine.LocalizeDictionary.Instance.MergedAvailableCultures);
         Page? ExpertFrame;
 
         private bool _ExtendedStatReadVis = false;
@@ -305,7 +308,7 @@ namespace JaltaRen.ViewModel.WindowVM
 
         byte DoOnShowError(string Message, byte Title, byte okButton, byte noButton)
         {
-            var result = CMessageBox.Show(Message, (CMessageTitle)Title, (CMessageButton)okButton, (CMessageButton)noButton);
+            var result = CMessageBox.Show(Message, (CMessageBox.CMessageTitle)Title, (CMessageBox.CMessageButton)okButton, (CMessageBox.CMessageButton)noButton);
             // The message box result is handed back as a byte, with the title and buttons cast
             // from the byte values the module passes in.
             return (byte)result;
@@ -451,7 +454,7 @@ namespace JaltaRen.ViewModel.WindowVM
             }
         }
 
-        NSwag.Collections.ObservableDictionary<string, bool> _EnablesButton;
+        NSwag.Collections.ObservableDictionary<string, bool> _EnablesButton = new NSwag.Collections.ObservableDictionary<string, bool>();
 
         public NSwag.Collections.ObservableDictionary<string, bool> EnablesButton
         {
@@ -918,8 +921,8 @@ namespace JaltaRen.ViewModel.WindowVM
         /// </summary>
         private void SendStringMeth(string Text)
         {
-            // The list is built empty here, and each branch sends whatever it holds.
-            List<string> sms = new List<string>();
+            // The list holds the text, and each branch sends whatever it holds.
+            List<string> sms = new List<string> { Text };
 
             // ExecuteMessaging makes its own token source as well, so the one made here is
             // replaced before the send starts.

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
-using System.Runtime.Remoting.Channels;
-using NORRATECHelpers.MVVM;
+using MVVMSupport;
 
 namespace JaltaRen.utils.Other
 {

@@ -1,4 +1,4 @@
-using JaltaRen.Properties;
+using ResourcesLib.Properties;
 using System;
 using System.Globalization;
 using System.Windows.Data;

@@ -1,0 +1,162 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using ChannelBase;
+using JaltaRen.utils;
+using JaltaRen.utils.SmsSupporter;
+using JaltaRen.utils.validation;
+using ModulLib;
+using Xunit;
+
+namespace JaltaRen.Tests
+{
+    /// <summary>
+    /// Программа (001) без окон: модель из папки вывода тестов, разложенной как вывод программы
+    /// (Channels/, Moduls/, Configuration files/), имена модулей для выбора, тексты SMS, кадры MCP, проверка пароля.
+    /// </summary>
+    [Collection("ChannelSupportMain")]
+    public class ProgramTests
+    {
+        private static readonly string OutDir = AppContext.BaseDirectory;
+
+        private static void CreateModel()
+        {
+            Directory.SetCurrentDirectory(OutDir);
+            ModelInitializator.Create();
+        }
+
+        private static IEnumerable<string> Dlls(string folder) =>
+            Directory.Exists(Path.Combine(OutDir, folder)) ? Directory.GetFiles(Path.Combine(OutDir, folder), "*.dll") : new string[0];
+
+        /// <summary>
+        /// Классы каналов и модулей (IChannel / IModul, Control в сигнатурах) грузятся при пустых сборках WPF
+        /// из WpfFacade; их окна здесь не создаются.
+        /// </summary>
+        [Fact]
+        public void ModelGetsEveryBuiltChannelModuleAndConfigurationFile()
+        {
+            CreateModel();
+            var model = ModelInitializator.Model;
+
+            Assert.Equal(Path.Combine(OutDir, "Configuration files"), ModelInitializator.ConfigFilesDirectory);
+            var files = Directory.GetFiles(ModelInitializator.ConfigFilesDirectory, "*.json")
+                .Select(Path.GetFileNameWithoutExtension).OrderBy(x => x).ToList();
+            Assert.Equal(new[] { "GSM II", "GSM IV", "NB-IoT" }, files);
+            Assert.Equal(files, model.ModulClasses.Keys.OrderBy(x => x));
+            Assert.Equal("GSM + 4G LTE", model.ModulClasses["GSM IV"].ModulNameShow);
+            Assert.Equal(new List<int> { 8420 }, model.ModulClasses["GSM IV"].Platforms);
+
+            // Каждая DLL папки Channels даёт канал своего типа.
+            var channelDlls = Dlls("Channels").Select(Path.GetFileNameWithoutExtension).OrderBy(x => x).ToList();
+            Assert.NotEmpty(channelDlls);
+            Assert.Equal(channelDlls, model.Channels.Values.Select(c => c.GetType().Assembly.GetName().Name).OrderBy(x => x));
+            Assert.All(model.Channels, c => Assert.Equal(c.Key, c.Value.ChannelType));
+
+            // Каждый класс модуля папки Moduls получает описание из файла своего ModulName и свои каналы.
+            var modulTypes = Dlls("Moduls").SelectMany(d => Assembly.LoadFrom(d).GetTypes())
+                .Where(t => t.IsClass && !t.IsAbstract && typeof(IModul).IsAssignableFrom(t)).ToList();
+            Assert.NotEmpty(modulTypes);
+            foreach (var type in modulTypes)
+            {
+                var entry = Assert.Single(model.Moduls, m => m.Value.GetType() == type);
+                IModul modul = entry.Value;
+                Assert.Same(model.ModulClasses[entry.Key], modul.GetModulClass());
+                Assert.Equal(modul.ModulName, modul.GetModulClass().ModulName);
+                Assert.Equal(model.Channels.Values.Where(c => modul.ModulAvaibleChannel.Contains(c.ChannelType)), modul.Channels);
+                Assert.Contains(modul.Channels, c => c.ChannelType == SendingChannel.TcpIp);
+            }
+        }
+
+        [Theory]
+        [InlineData("8411", "GSM II")]
+        [InlineData("8420", "GSM + 4G LTE")]
+        [InlineData("8415", "NB-IoT")]
+        [InlineData("8414", "")]
+        public void SelectorNamesAndModuleTypeOfPlatform(string platform, string selectorName)
+        {
+            CreateModel();
+            var loader = new JsonLoader();
+
+            Assert.Equal(new[] { "GSM + 4G LTE", "GSM II", "NB-IoT" }, loader.ModuleNames.OrderBy(x => x, StringComparer.Ordinal));
+            Assert.Equal(new[] { "GSM II", "GSM IV", "NB-IoT" }, loader.JsonsName.OrderBy(x => x));
+            Assert.Equal(("GSM IV", "GSM IV"), JsonLoader.FileNameAndShowName["GSM + 4G LTE"]);
+            Assert.Equal(selectorName, UsefulMethods.GetModuleType(platform, "0", null));
+        }
+
+        [Fact]
+        public void SmsCreatorFramesCommandWithShortAndLongPassword()
+        {
+            var creator = new SmsCreator();
+
+            // 01, пароль (короче 8 знаков: 00 и FF до 8 байт), 02, команда 2F 09 FFFF, 17, 03.
+            Assert.Equal("01" + "3132333400FFFFFF" + "02" + "2F09FFFF" + "17" + "03", creator.GainTextForImei("1234"));
+            Assert.Equal("01" + "3132333435363738" + "02" + "2F01FFFF" + "17" + "03", creator.GainTextForRequestStatus("12345678"));
+        }
+
+        [Fact]
+        public void NeroCrc16IsCrc16Buypass()
+        {
+            ushort crc = 0;
+            foreach (byte b in Encoding.ASCII.GetBytes("123456789").Concat(new byte[] { 0, 0 }))
+            {
+                crc = UsefulMethods.NeroCrc16(b, crc);
+            }
+            Assert.Equal(0xFEE8, crc);
+        }
+
+        [Fact]
+        public void McpForNbPacksHexTextIntoCheckedFrame()
+        {
+            byte[] frame = UsefulMethods.MCP_for_NB(Encoding.ASCII.GetBytes("01AB17"));
+
+            Assert.Equal(3 + 1 + 26, frame.Length);
+            Assert.Equal(new byte[] { 0xC0, 0x07, 0x01, 0x11 }, frame.Take(4));
+            Assert.Equal(new byte[] { 19, 0 }, frame.Skip(8).Take(2));
+            Assert.Equal(new byte[] { 4, 0 }, frame.Skip(21).Take(2));
+            Assert.Equal(new byte[] { 0x01, 0xAB, 0x17, 0x00 }, frame.Skip(23).Take(4));
+            ushort crc = Crc(frame, 1, frame.Length - 3);
+            Assert.Equal(new byte[] { (byte)(crc & 0xFF), (byte)(crc >> 8), 0xC0 }, frame.Skip(frame.Length - 3));
+        }
+
+        [Fact]
+        public void McpReplyGivesBodyOrCrcError()
+        {
+            var reply = new List<byte> { 0xC0, 0x07, 0x01, 0x11, 0xFF, 0xFF, 0xFF, 0xFF, 0, 0, 0, 0, 0, 0, 0x05, 0x03, 0x00 };
+            reply.AddRange(Encoding.ASCII.GetBytes("OK"));
+            ushort crc = Crc(reply.ToArray(), 1, reply.Count);
+            reply.AddRange(new byte[] { (byte)(crc & 0xFF), (byte)(crc >> 8), 0xC0 });
+
+            Assert.Equal("OK", UsefulMethods.MCP_ParsePacket_CmdWrite(reply.ToArray()));
+            reply[17] = (byte)'0';
+            Assert.Equal("MCP crc Error", UsefulMethods.MCP_ParsePacket_CmdWrite(reply.ToArray()));
+        }
+
+        [Fact]
+        public void PasswordValidator()
+        {
+            MVVMSupport.IService service = new ValidationServicePassword();
+
+            Assert.True(service.ValidationText("Pass1234", out var none));
+            Assert.Empty(none);
+            Assert.False(service.ValidationText("пароль 1", out var errors));
+            Assert.Equal(new[] { ResourcesLib.Properties.Resources.Lang_ValidatePass }, errors);
+        }
+
+        /// <summary>
+        /// CRC кадра MCP по байтам [from, to) и двум нулям, как его считают обе стороны.
+        /// </summary>
+        private static ushort Crc(byte[] data, int from, int to)
+        {
+            ushort crc = 0;
+            for (int i = from; i < to; i++)
+            {
+                crc = UsefulMethods.NeroCrc16(data[i], crc);
+            }
+            crc = UsefulMethods.NeroCrc16(0, crc);
+            return UsefulMethods.NeroCrc16(0, crc);
+        }
+    }
+}
