@@ -946,9 +946,8 @@ namespace JaltaRen.ViewModel.WindowVM
                                 count++;
                                 //  Convert the string to an array of bytes (UTF-8)
                                 Encoding utf8 = Encoding.UTF8;
-                                // Code page 1251 must be available to Encoding.GetEncoding on this
-                                // platform, or this call throws.
-                                Encoding win1251 = Encoding.GetEncoding(1251);
+                                // .NET (Core) knows code page 1251 only through CodePagesEncodingProvider.
+                                Encoding win1251 = CodePagesEncodingProvider.Instance.GetEncoding(1251);
 
                                 StringBuilder hex = new StringBuilder();
 

@@ -4,6 +4,7 @@ using System.Linq;
 using MVVMSupport;
 using ModulLib;
 using ResourcesLib.Properties;
+using MyLogger;
 
 namespace GSM2Lib.ViewModel.Editors
 {
