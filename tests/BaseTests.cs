@@ -28,7 +28,8 @@ namespace JaltaRen.Tests
             {
                 LocalizeDictionary.Instance.Culture = old;
             }
-            Assert.Contains(CultureInfo.InvariantCulture, LocalizeDictionary.Instance.MergedAvailableCultures);
+            // the test platform's own satellites (cs, de, ...) are not ResourcesLib cultures
+            Assert.Equal(new[] { CultureInfo.InvariantCulture }, ResourcesLib.ResClass.GetLangCollection());
         }
 
         [Fact]

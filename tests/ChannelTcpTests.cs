@@ -84,10 +84,20 @@ namespace JaltaRen.Tests
             Assert.Single(x.Sent);
         }
 
+        [Fact]
+        public void StopWhileWaitingGivesUserStop()
+        {
+            // the user presses stop once the module has the command and is silent
+            using var stop = new CancellationTokenSource();
+            var x = Exchange(false, 20, cmd => { stop.CancelAfter(200); return null; }, r => MessagingResult.Success(), stop.Token);
+            Assert.Equal(Results.UserStop, x.Result.Result);
+            Assert.Single(x.Sent);
+        }
+
         /// <summary>
         /// Канал TCP/IP, как его находит программа; модуль играет TcpListener на 127.0.0.1.
         /// </summary>
-        private static (MessagingResult Result, List<string> Replies, List<byte[]> Sent) Exchange(bool isMcp, int wait, System.Func<byte[], byte[]> module, System.Func<string, MessagingResult> handler)
+        private static (MessagingResult Result, List<string> Replies, List<byte[]> Sent) Exchange(bool isMcp, int wait, System.Func<byte[], byte[]> module, System.Func<string, MessagingResult> handler, CancellationToken token = default)
         {
             ChannelSupportMain.LoadAssembly();
             IChannel channel = ChannelSupportMain.GetChannel(SendingChannel.TcpIp);
@@ -116,7 +126,7 @@ namespace JaltaRen.Tests
             {
                 Assert.Equal(Results.Success, channel.Open().Result);
                 var commands = new List<byte[]> { Encoding.ASCII.GetBytes("AT+A"), Encoding.ASCII.GetBytes("AT+B") };
-                var result = channel.Send(commands, 1, CancellationToken.None, IsMcp: isMcp);
+                var result = channel.Send(commands, 1, token, IsMcp: isMcp);
                 channel.Close();
                 Assert.True(server.Wait(5000));
                 return (result, replies, sent);

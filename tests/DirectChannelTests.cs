@@ -255,6 +255,18 @@ namespace JaltaRen.Tests
         }
 
         [Fact]
+        public void SmpWrongPasswordFailsWithMeterError()
+        {
+            var meter = new SmpMeter { Password = "123456" };
+
+            var ex = Assert.Throws<Exception>(() => new SmpProtocol { Chanel = meter }.OpenDirect("", "777777", 1, 20));
+
+            // Код ошибки ответа (5) - ошибка счётчика "ERR05"; порт не открывается.
+            Assert.Equal(Resources.METER_ERROR + " ERR05", ex.Message);
+            Assert.Equal(new[] { "AUTH 777777" }, meter.Requests);
+        }
+
+        [Fact]
         public void SmpDecoderPacksAndUnpacksDynamValues()
         {
             Assert.Equal(new byte[] { 0xAC, 0x02 }, SmpDecoder.PackSmpDynamValue64(300));

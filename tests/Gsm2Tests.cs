@@ -33,11 +33,12 @@ namespace JaltaRen.Tests
         private static readonly JsonSerializerSettings Auto = new JsonSerializerSettings { TypeNameHandling = TypeNameHandling.Auto };
 
         /// <summary>
-        /// Отмеченные в файле параметры по порядку групп; режим работы (0x22, LastSend) - последним.
+        /// Отмеченные в файле параметры по порядку групп (в "GSM IV.json" те же); режим работы (0x22,
+        /// LastSend) - последним.
         /// </summary>
-        private const string Ordinary = "23696E7465726E65740017" + "240017" + "250017" + "400017"
+        internal const string Ordinary = "23696E7465726E65740017" + "240017" + "250017" + "400017"
             + "263132372E302E302E310017" + "27138817" + "28003C17";
-        private const string Ntp = "2B" + "01" + "0018" + "03" + "706F6F6C2E6E74702E6F7267" + "00" + "17";
+        internal const string Ntp = "2B" + "01" + "0018" + "03" + "706F6F6C2E6E74702E6F7267" + "00" + "17";
         private const string Mode = "221117";
 
         private static Modul Shipped() =>
@@ -188,6 +189,14 @@ namespace JaltaRen.Tests
         public void MalformedStatusIsAFormatError()
         {
             Assert.Throws<FormatException>(() => new ParseStatusResponce(Module(Shipped())).ParseResponce("v3.1.8411.5 STAT_G1", null));
+        }
+
+        [Fact]
+        public void ShownSmsTextIsTheSelectedMessage()
+        {
+            var show = new GSM2Lib.ViewModel.ShowSms.ShowSmsTextVM(TextCreator.CreateTextForSms(Password, Module(Shipped()), null));
+            show.SmsNumberSelect = 2;
+            Assert.Equal(Header + Mode + "03", show.SmsText);
         }
 
         [Fact]

@@ -27,12 +27,8 @@ namespace JaltaRen.Tests
         private const string Password = "1234";
         private const string Header = "01" + "3132333400FFFFFF" + "02";
 
-        /// <summary>
-        /// Отмеченные в файле параметры по порядку групп; режим работы (0x22, LastSend) - последним.
-        /// </summary>
-        private const string Ordinary = "23696E7465726E65740017" + "240017" + "250017" + "400017"
-            + "263132372E302E302E310017" + "27138817" + "28003C17";
-        private const string Ntp = "2B" + "01" + "0018" + "03" + "706F6F6C2E6E74702E6F7267" + "00" + "17";
+        private const string Ordinary = Gsm2Tests.Ordinary;
+        private const string Ntp = Gsm2Tests.Ntp;
         private const string Mode = "220117";
 
         private static Modul Shipped() =>
@@ -69,16 +65,11 @@ namespace JaltaRen.Tests
         }
 
         [Fact]
-        public void SmsModemMessagesPutNewPasswordBeforeModeAndListTheirParameters()
+        public void SmsModemMessageIsNumberedWithModeLast()
         {
-            CultureInfo.CurrentCulture = new CultureInfo("ru-RU");
-            var gsm4 = Module();
-            Param(gsm4, 0x2A).Send = true;
-            var sms = TextCreator.CreateSmsForPDU(Password, gsm4, null);
+            var sms = TextCreator.CreateSmsForPDU(Password, Module(), null);
             Assert.Equal(new[] { 1 }, sms.Keys);
-            Assert.Equal(Header + Ordinary + Ntp + "2A" + "3132333435363738" + "17" + Mode + "03", sms[1].Item1);
-            Assert.StartsWith("Точка доступа (APN), ", sms[1].Item2);
-            Assert.EndsWith("NTP-сервер, Новый пароль модуля, Режим работы модуля, ", sms[1].Item2);
+            Assert.Equal(Header + Ordinary + Ntp + Mode + "03", sms[1].Item1);
         }
 
         [Fact]

@@ -34,14 +34,15 @@ namespace JaltaRen.Tests
             var param = new Parametr
             {
                 Header = 0x2B,
+                // shown in another order than sent: the text and the read-back keep the list order
                 GsmValues = new List<IGsmValue>
                 {
-                    new GsmValueBool { ShowIndex = 0, Value = 255 },
-                    new GsmValueInt { ShowIndex = 1, Size = 2, Value = "3600" },
-                    new GsmValueInt { ShowIndex = 2, Size = 1, Signed = true, Value = -3 },
-                    new GsmValueString { ShowIndex = 3, Value = "ab" },
-                    new GsmValuePassword { ShowIndex = 4, Value = "1234" },
-                    new GsmValueBalanceTemplate { ShowIndex = 5, TemplateValues = new List<string> { "#1", "" } },
+                    new GsmValueBool { ShowIndex = 5, Value = 255 },
+                    new GsmValueInt { ShowIndex = 4, Size = 2, Value = "3600" },
+                    new GsmValueInt { ShowIndex = 3, Size = 1, Signed = true, Value = -3 },
+                    new GsmValueString { ShowIndex = 2, Value = "ab" },
+                    new GsmValuePassword { ShowIndex = 1, Value = "1234" },
+                    new GsmValueBalanceTemplate { ShowIndex = 0, TemplateValues = new List<string> { "#1", "" } },
                 }
             };
             string text = string.Concat(param.GsmValues.Select(v => v.GetSmsText()));

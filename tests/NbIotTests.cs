@@ -48,8 +48,7 @@ namespace JaltaRen.Tests
 
             Assert.Equal(new[]
             {
-                Header + "23696E7465726E65740017" + "263132372E302E302E310017" + "27138817"
-                       + "2B01001803706F6F6C2E6E74702E6F72670017" + "3A303030300017" + "03",
+                Header + Ordinary + "03",
                 // no room left in the first message: bands (0x45) and the mode bit field (0x44) go
                 // in one more, the mode last
                 Header + "450C17" + "440117" + "03",
@@ -65,6 +64,28 @@ namespace JaltaRen.Tests
             Assert.Equal(1L, read.model.Parameters.Single(p => p.Header == 0x44).GsmValues[0].Value);
             Assert.Equal(12L, read.model.Parameters.Single(p => p.Header == 0x45).GsmValues[0].Value);
             Assert.Equal("pool.ntp.org", read.model.Parameters.Single(p => p.Header == 0x2B).GsmValues[3].Value);
+        }
+
+        /// <summary>
+        /// The parameters marked in NB-IoT.json that are neither bands nor mode, in file order.
+        /// </summary>
+        private const string Ordinary = "23696E7465726E65740017" + "263132372E302E302E310017" + "27138817"
+            + "2B01001803706F6F6C2E6E74702E6F72670017" + "3A303030300017";
+
+        [Fact]
+        public void DirectAndTcpTextEndsWithBandsThenMode()
+        {
+            Assert.Equal(new[] { Header + Ordinary + "450C17" + "440117" + "03" },
+                TextCreator.CreateTextForDirect("1234", Shipped(), (NB01FrameVM)null));
+        }
+
+        [Fact]
+        public void SmsModemMessageEndsWithBandsThenMode()
+        {
+            var sms = TextCreator.CreateSmsForPDU("1234", Shipped(), null);
+
+            Assert.Equal(new[] { 1 }, sms.Keys);
+            Assert.Equal(Header + Ordinary + "450C17" + "440117" + "03", sms[1].body);
         }
 
         [Fact]

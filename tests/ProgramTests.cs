@@ -8,6 +8,7 @@ using ChannelBase;
 using JaltaRen.utils;
 using JaltaRen.utils.SmsSupporter;
 using JaltaRen.utils.validation;
+using JaltaRen.ViewModel;
 using ModulLib;
 using Xunit;
 
@@ -143,6 +144,18 @@ namespace JaltaRen.Tests
             Assert.Empty(none);
             Assert.False(service.ValidationText("пароль 1", out var errors));
             Assert.Equal(new[] { ResourcesLib.Properties.Resources.Lang_ValidatePass }, errors);
+        }
+
+        /// <summary>
+        /// Окно текстов SMS показывает текст выбранного номера (с 1) из списка, с которым оно создано.
+        /// </summary>
+        [Fact]
+        public void ShowSmsTextShowsSelectedMessageOfItsList()
+        {
+            var vm = new ShowSmsTextVM(new List<string> { "01AB", "02CD" });
+
+            vm.SmsNumberSelect = 2;
+            Assert.Equal("02CD", vm.SmsText);
         }
 
         /// <summary>

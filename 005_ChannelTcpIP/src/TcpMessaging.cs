@@ -344,9 +344,9 @@ namespace ChannelTcpIP
             }
             catch (Exception ex)
             {
-                // A disposed stream (on .NET Core a read aborted by closing it) means either the
-                // watchdog or the token closed it; IStopThis tells which.
-                if (ex.InnerException?.GetBaseException() is ObjectDisposedException or SocketException { SocketErrorCode: SocketError.OperationAborted })
+                // A disposed stream (on .NET Core a read aborted by closing it, or cancelled by the
+                // token) means either the watchdog or the token closed it; IStopThis tells which.
+                if (ex.InnerException?.GetBaseException() is ObjectDisposedException or OperationCanceledException or SocketException { SocketErrorCode: SocketError.OperationAborted })
                 {
                     if (IStopThis)
                     {

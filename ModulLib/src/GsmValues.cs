@@ -38,7 +38,6 @@ namespace ModulLib
         public const byte EndParameter = 0x17;
         public const byte EndString = 0x00;
         public const byte BoolTrue = 0x01;
-        public const byte BoolFalse = 0xFF;
 
         public int MarkForUserMode { get; set; }
 

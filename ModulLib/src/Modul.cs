@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Linq;
 
 namespace ModulLib
 {
@@ -59,12 +58,12 @@ namespace ModulLib
         public List<IGsmValue> GsmValues { get; set; } = new List<IGsmValue>();
 
         /// <summary>
-        /// Читает значения параметра из ответа модуля (заголовок уже снят) и снимает прочитанные
-        /// байты вместе с завершающим 0x17.
+        /// Читает значения параметра из ответа модуля (заголовок уже снят) в том порядке, в котором
+        /// их пишут тексты (GsmValues), и снимает прочитанные байты вместе с завершающим 0x17.
         /// </summary>
         public void SetValue(ref List<byte> data)
         {
-            foreach (var value in GsmValues.OrderBy(x => x.ShowIndex))
+            foreach (var value in GsmValues)
             {
                 value.ReadValue(data);
             }

@@ -30,16 +30,20 @@ namespace WPFLocalizeExtension.Engine
         }
 
         /// <summary>
-        /// Нейтральная культура и все, для которых рядом с программой лежат спутниковые сборки ресурсов.
+        /// Нейтральная культура и все, для которых рядом с программой лежат спутниковые сборки ресурсов
+        /// загруженных сборок, локализуемых через эту библиотеку (ссылающихся на неё).
         /// </summary>
         public ObservableCollection<CultureInfo> MergedAvailableCultures
         {
             get
             {
                 var cultures = new ObservableCollection<CultureInfo> { CultureInfo.InvariantCulture };
+                var satellites = AppDomain.CurrentDomain.GetAssemblies()
+                    .Where(a => !a.IsDynamic && a.GetReferencedAssemblies().Any(r => r.Name == "WPFLocalizeExtension"))
+                    .Select(a => a.GetName().Name + ".resources.dll").ToList();
                 foreach (var dir in Directory.GetDirectories(AppContext.BaseDirectory))
                 {
-                    if (!Directory.EnumerateFiles(dir, "*.resources.dll").Any())
+                    if (!satellites.Any(s => File.Exists(Path.Combine(dir, s))))
                     {
                         continue;
                     }

@@ -53,17 +53,13 @@ namespace NB01Lib
         }
 
         /// <summary>
-        /// Raises OnSelectedChannelChange and stores the channel. With changeList the channel
-        /// list is moved to it as well; the list's own selection passes false, since it already
-        /// shows the channel.
+        /// Raises OnSelectedChannelChange and stores the channel, as GSM2 does. Its one caller, the
+        /// channel list's own selection (ChannelName.IsSelected), passes false for changeList: the
+        /// list already shows the channel.
         /// </summary>
         public void InvokeSelectedChannelChange(SendingChannel channel, bool changeList)
         {
             InvokeSelectedChannelChange(channel);
-            if (changeList && mainViewModel != null)
-            {
-                mainViewModel.ChannelVM.ChannelChangeHand(channel);
-            }
         }
 
         /// <summary>

@@ -24,8 +24,8 @@ namespace GSM2Lib.Util
         private const string BOOL_FALSE = "FF";
         private const string END_SMS = "03";
 
-        private const byte CONNECTION_CHANNEL_HEADER = 0x22;
-        private const byte NEW_PASSWORD_HEADER = 0x2A;
+        protected const byte CONNECTION_CHANNEL_HEADER = 0x22;
+        protected const byte NEW_PASSWORD_HEADER = 0x2A;
 
         private const string COMMAND_HEADER = "2F";
         private const string COMMAND_HEADER_READ_SETTING = "05";
@@ -44,8 +44,8 @@ namespace GSM2Lib.Util
         /// <summary>
         /// Длина сообщения в символах: 280 (140 байт) для прямого канала, TCP и PDU модема, 140 для текста SMS.
         /// </summary>
-        private const int MAX_LENGTH = 280;
-        private const int MAX_LENGTH_TEXT = 140;
+        protected const int MAX_LENGTH = 280;
+        protected const int MAX_LENGTH_TEXT = 140;
 
         #region Запросы
 
@@ -80,11 +80,11 @@ namespace GSM2Lib.Util
         }
 
         /// <summary>
-        /// Запрос - один псевдопараметр: "2F", байт команды, "FFFF", "17".
+        /// Запрос - один псевдопараметр: "2F", байт команды, аргумент (обычно "FFFF"), "17".
         /// </summary>
-        private static string CreateCommand(string password, string command)
+        protected static string CreateCommand(string password, string command, string argument = COMMAND_EMPTY_VALUE)
         {
-            return BEGINNING_SMS + GetModulPasswordInByte(password) + END_PASSWORD + COMMAND_HEADER + command + COMMAND_EMPTY_VALUE + END_PARAMETER + END_SMS;
+            return BEGINNING_SMS + GetModulPasswordInByte(password) + END_PASSWORD + COMMAND_HEADER + command + argument + END_PARAMETER + END_SMS;
         }
 
         #endregion
@@ -96,7 +96,7 @@ namespace GSM2Lib.Util
         /// </summary>
         public static List<string> CreateTextForDirect(string password, GSM2 MainClass, GSM2FrameVM gsFrame = null)
         {
-            return CreateMessages(GetParametersToSend(MainClass, gsFrame), password, MAX_LENGTH).Select(x => x.body).ToList();
+            return CreateMessages(GetParametersToSend(MainClass, GetFrameHeaders(gsFrame)), password, MAX_LENGTH).Select(x => x.body).ToList();
         }
 
         /// <summary>
@@ -104,12 +104,7 @@ namespace GSM2Lib.Util
         /// </summary>
         public static Dictionary<int, (string, string)> CreateSmsForPDU(string password, GSM2 MainClass, GSM2FrameVM gsFrame = null)
         {
-            Dictionary<int, (string, string)> SmsList = new Dictionary<int, (string, string)>();
-            foreach (var sms in CreateMessages(GetParametersToSend(MainClass, gsFrame), password, MAX_LENGTH))
-            {
-                SmsList.Add(SmsList.Count + 1, sms);
-            }
-            return SmsList;
+            return CreateNumberedMessages(GetParametersToSend(MainClass, GetFrameHeaders(gsFrame)), password);
         }
 
         /// <summary>
@@ -117,27 +112,46 @@ namespace GSM2Lib.Util
         /// </summary>
         public static List<string> CreateTextForSms(string password, GSM2 MainClass, GSM2FrameVM gsFrame = null)
         {
-            return CreateMessages(GetParametersToSend(MainClass, gsFrame), password, MAX_LENGTH_TEXT).Select(x => x.body).ToList();
+            return CreateMessages(GetParametersToSend(MainClass, GetFrameHeaders(gsFrame)), password, MAX_LENGTH_TEXT).Select(x => x.body).ToList();
         }
 
         /// <summary>
-        /// Без окна пользовательского режима (экспертный режим) уходят параметры с Send по порядку модели.
+        /// Без окна пользовательского режима (экспертный режим, frameHeaders = null) уходят параметры с Send
+        /// по порядку модели, иначе - параметры заголовков окна по их порядку (заголовков, которых нет в
+        /// модели, нет).
         /// </summary>
-        private static List<Parametr> GetParametersToSend(GSM2 MainClass, GSM2FrameVM gsFrame)
+        protected static List<Parametr> GetParametersToSend(GSM2 MainClass, List<byte> frameHeaders)
         {
-            if (gsFrame == null)
+            if (frameHeaders == null)
             {
                 return MainClass.model.Parameters.Where(x => x.Send).ToList();
             }
-            return GetFrameParameters(MainClass, gsFrame);
+            return frameHeaders.Select(h => MainClass.model.Parameters.FirstOrDefault(x => x.Header == h)).Where(x => x != null).ToList();
+        }
+
+        /// <summary>
+        /// Сообщения по 280 символов с номерами от 1 и перечнем параметров каждого (SMS-модем и SIM).
+        /// </summary>
+        protected static Dictionary<int, (string, string)> CreateNumberedMessages(List<Parametr> parametersToSend, string password)
+        {
+            Dictionary<int, (string, string)> SmsList = new Dictionary<int, (string, string)>();
+            foreach (var sms in CreateMessages(parametersToSend, password, MAX_LENGTH))
+            {
+                SmsList.Add(SmsList.Count + 1, sms);
+            }
+            return SmsList;
         }
 
         /// <summary>
         /// Группы пользовательского режима: GPRS (0x23, 0x24, 0x25, 0x40), новый пароль (0x2A), NTP (0x2B),
-        /// канал связи (0x22 и видимые поля сервера 0x26, 0x27, 0x28). Заголовков, которых нет в модели, нет.
+        /// канал связи (0x22 и видимые поля сервера 0x26, 0x27, 0x28); без окна - null.
         /// </summary>
-        private static List<Parametr> GetFrameParameters(GSM2 MainClass, GSM2FrameVM gsFrame)
+        private static List<byte> GetFrameHeaders(GSM2FrameVM gsFrame)
         {
+            if (gsFrame == null)
+            {
+                return null;
+            }
             List<byte> headers = new List<byte>();
             if (gsFrame.GprsSettingSend)
             {
@@ -158,16 +172,7 @@ namespace GSM2Lib.Util
                 if (gsFrame.VisibleField["TcpPortCommServer"] == System.Windows.Visibility.Visible) headers.Add(0x27);
                 if (gsFrame.VisibleField["PeriodTimeControlConnectionServer"] == System.Windows.Visibility.Visible) headers.Add(0x28);
             }
-            List<Parametr> parametersToSend = new List<Parametr>();
-            foreach (byte header in headers)
-            {
-                Parametr parameter = MainClass.model.Parameters.FirstOrDefault(x => x.Header == header);
-                if (parameter != null)
-                {
-                    parametersToSend.Add(parameter);
-                }
-            }
-            return parametersToSend;
+            return headers;
         }
 
         /// <summary>

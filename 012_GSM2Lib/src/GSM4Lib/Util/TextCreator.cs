@@ -368,8 +368,8 @@ namespace GSM4Lib.Util
         {
             // Message layout: "01", password, "02", then parameters each as header, values and
             // "17", then "03". LastSend parameters with header 0x44 or 0x22 are held back and
-            // placed last in the last message. 0x2A is held back and placed just before them.
-            // Other LastSend parameters are not sent.
+            // placed last in the last message, LastSend 0x45 (bands) just before them. 0x2A is
+            // held back and placed before those. Other LastSend parameters are not sent.
             StringBuilder sb = new StringBuilder();
             StringBuilder sbTemp = new StringBuilder();
             StringBuilder ChannelIpDns = new StringBuilder();
@@ -447,6 +447,8 @@ namespace GSM4Lib.Util
             {
                 sb.Append(NewPassword.ToString());
             }
+
+            ChannelIpDns.Insert(0, GetBandsText(parametersToSend));
 
             // The channel text joins the current message only if the result stays within 280
             // chars. With even-length parts the +1 does not change that limit. Otherwise the
@@ -650,8 +652,8 @@ namespace GSM4Lib.Util
         private static void CreateTextForSmsModem(List<Parameter> parametrToSend, ref Dictionary<int, (string body, string labels)> SmsList, string password)
         {
             // Builds numbered messages in three passes. Each ordinary parameter becomes a (body,
-            // label) entry, the entries are packed into messages, and then the mode and new
-            // password texts are placed in the last message.
+            // label) entry, the entries are packed into messages, and then the mode (the bands
+            // just before it) and new password texts are placed in the last message.
             string ModuleModeWorkText = string.Empty;
             string newPasswordParamText = string.Empty;
 
@@ -665,7 +667,16 @@ namespace GSM4Lib.Util
             CreateSMSWithoutSpecialParameter(smsWithotSP, password, paramSmsText);
 
             //Пытаемся добавить в смс со всей информацией(labelSMS) специальные параметры
-            PushSpecialParameteesInSMS(SmsList, smsWithotSP, password, ModuleModeWorkText, newPasswordParamText);
+            PushSpecialParameteesInSMS(SmsList, smsWithotSP, password, GetBandsText(parametrToSend) + ModuleModeWorkText, newPasswordParamText);
+        }
+
+        /// <summary>
+        /// LastSend 0x45 (bands) as hex text, sent just before the mode as CreateTextForSms does.
+        /// </summary>
+        private static string GetBandsText(List<Parameter> parametersToSend)
+        {
+            return string.Concat(parametersToSend.Where(x => x.LastSend && x.Header == 0x45)
+                .Select(x => x.Header.ToString("X2") + string.Concat(x.GsmValues.Select(v => v.GetSmsText())) + END_PARAMETER));
         }
 
         /// <summary>

@@ -82,10 +82,12 @@ namespace GSM2Lib.Parser.ViewModel
         public string SimBalance { get { return _SimBalance; } set { _SimBalance = value; OnPropertyChanged("SimBalance"); } }
 
         /// <summary>
-        /// Сбрасывает разобранные поля перед повторным разбором (номер и ответы остаются).
+        /// Сбрасывает разобранные поля и ответы перед повторным разбором (Refresh добавит ответы заново);
+        /// номер остаётся.
         /// </summary>
         public void ReturnToDefaultAllField()
         {
+            IncomeOriginalString.Clear();
             Error = string.Empty;
             Is4_7 = false;
             Scope = null;

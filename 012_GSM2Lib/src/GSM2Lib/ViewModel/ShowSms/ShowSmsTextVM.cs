@@ -13,6 +13,7 @@ namespace GSM2Lib.ViewModel.ShowSms
     {
         public ShowSmsTextVM(List<string> smsList)
         {
+            SmsList = smsList;
             for (int i = 0; i < smsList.Count; i++)
             {
                 // Captions are one-based, so list index 0 shows as the number prefix followed by
@@ -83,8 +84,7 @@ namespace GSM2Lib.ViewModel.ShowSms
                 {
                     _SmsNumberSelect = value;
                     // Selection is one-based and zero means nothing is selected, which leaves
-                    // SmsText as it was. SmsList must be assigned before a nonzero value is set,
-                    // because the constructor fills only SmsCollection.
+                    // SmsText as it was.
                     if (_SmsNumberSelect != 0)
                     {
                         SmsText = SmsList[_SmsNumberSelect - 1];
