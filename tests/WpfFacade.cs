@@ -71,9 +71,12 @@ namespace JaltaRen.Tests
             public readonly Dictionary<string, (Type[] Parameters, Type Return)> Methods = new Dictionary<string, (Type[], Type)>();
         }
 
-        private static Assembly Emit(AssemblyLoadContext context, AssemblyName name)
+        /// <summary>
+        /// The facade types of every WPF assembly, read once from all the built assemblies of the output.
+        /// </summary>
+        private static readonly Lazy<Dictionary<string, Dictionary<string, Wanted>>> AllWanted = new Lazy<Dictionary<string, Dictionary<string, Wanted>>>(() =>
         {
-            var wanted = new Dictionary<string, Wanted>();
+            var all = WpfAssemblies.ToDictionary(n => n, n => new Dictionary<string, Wanted>());
             foreach (var file in Directory.GetFiles(AppContext.BaseDirectory, "*.*", SearchOption.AllDirectories)
                          .Where(f => f.EndsWith(".dll") || f.EndsWith(".exe")))
             {
@@ -82,14 +85,23 @@ namespace JaltaRen.Tests
                     using var pe = new PEReader(File.OpenRead(file));
                     if (pe.HasMetadata)
                     {
-                        Scan(pe.GetMetadataReader(), name.Name, wanted);
+                        var reader = pe.GetMetadataReader();
+                        foreach (var assemblyName in WpfAssemblies)
+                        {
+                            Scan(reader, assemblyName, all[assemblyName]);
+                        }
                     }
                 }
                 catch (BadImageFormatException)
                 {
                 }
             }
+            return all;
+        });
 
+        private static Assembly Emit(AssemblyLoadContext context, AssemblyName name)
+        {
+            var wanted = AllWanted.Value[name.Name];
             var builder = new PersistedAssemblyBuilder(new AssemblyName(name.Name) { Version = name.Version }, typeof(object).Assembly);
             var module = builder.DefineDynamicModule(name.Name);
             var builders = new Dictionary<string, TypeBuilder>();
