@@ -94,10 +94,19 @@ namespace JaltaRen.Tests
             Assert.Single(x.Sent);
         }
 
+        [Fact]
+        public void SecondSendOnOneConnectionAfterWaitTime()
+        {
+            // ответы сразу, ожидание 1 с, вторая отправка того же Open через 1,5 с
+            var x = Exchange(false, 1, cmd => Encoding.ASCII.GetBytes("OK " + (char)cmd.Last()), r => MessagingResult.Success(), secondSendAfter: 1500);
+            Assert.Equal(Results.Success, x.Result.Result);
+            Assert.Equal("OK A|OK B|OK A|OK B", string.Join("|", x.Replies));
+        }
+
         /// <summary>
         /// Канал TCP/IP, как его находит программа; модуль играет TcpListener на 127.0.0.1.
         /// </summary>
-        private static (MessagingResult Result, List<string> Replies, List<byte[]> Sent) Exchange(bool isMcp, int wait, System.Func<byte[], byte[]> module, System.Func<string, MessagingResult> handler, CancellationToken token = default)
+        private static (MessagingResult Result, List<string> Replies, List<byte[]> Sent) Exchange(bool isMcp, int wait, System.Func<byte[], byte[]> module, System.Func<string, MessagingResult> handler, CancellationToken token = default, int secondSendAfter = 0)
         {
             ChannelSupportMain.LoadAssembly();
             IChannel channel = ChannelSupportMain.GetChannel(SendingChannel.TcpIp);
@@ -127,6 +136,11 @@ namespace JaltaRen.Tests
                 Assert.Equal(Results.Success, channel.Open().Result);
                 var commands = new List<byte[]> { Encoding.ASCII.GetBytes("AT+A"), Encoding.ASCII.GetBytes("AT+B") };
                 var result = channel.Send(commands, 1, token, IsMcp: isMcp);
+                if (secondSendAfter > 0 && result.Result == Results.Success)
+                {
+                    Thread.Sleep(secondSendAfter);
+                    result = channel.Send(commands, 1, token, IsMcp: isMcp);
+                }
                 channel.Close();
                 Assert.True(server.Wait(5000));
                 return (result, replies, sent);

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
@@ -75,6 +76,35 @@ namespace JaltaRen.Tests
             {
                 channel.Close();
                 module.Listener.Stop();
+            }
+        }
+
+        [Fact]
+        public void ChannelsLoadWithoutDriver()
+        {
+            // папка программы без Ethernet_IS.dll: каналы загружаются, Dalnovo отказывает при Open
+            string dir = Path.Combine(Path.GetTempPath(), "jaltaren-nodriver-" + Guid.NewGuid());
+            Directory.CreateDirectory(Path.Combine(dir, "Channels"));
+            foreach (var dll in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "Channels")))
+            {
+                File.Copy(dll, Path.Combine(dir, "Channels", Path.GetFileName(dll)));
+            }
+            string old = Directory.GetCurrentDirectory();
+            Directory.SetCurrentDirectory(dir);
+            try
+            {
+                int before = ChannelSupportMain.Channels.Count;
+                ChannelSupportMain.LoadAssembly();
+                var added = ChannelSupportMain.Channels.Skip(before).ToList();
+                Assert.Equal(5, added.Select(c => c.ChannelType).Distinct().Count());
+                var dalnovo = added.Last(c => c.ChannelType == SendingChannel.TcpIpDalnovo);
+                Assert.Null(((ConnectionSetting)dalnovo.Settings).DllPath);
+                Assert.Equal(Results.Error, dalnovo.Open().Result);
+            }
+            finally
+            {
+                Directory.SetCurrentDirectory(old);
+                Directory.Delete(dir, true);
             }
         }
 

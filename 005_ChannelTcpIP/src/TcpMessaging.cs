@@ -236,13 +236,14 @@ namespace ChannelTcpIP
                             return result;
                         }
                     }
-                    // Watchdog: after WaitResponceTime seconds (5 gives 5000 ms) it closes the
-                    // stream and sets IStopThis. The read then fails with ObjectDisposedException,
-                    // and the catch block reports it as a timeout, not a user stop.
+                    // Watchdog: unless this command's reply has come (flag) within WaitResponceTime
+                    // seconds (5 gives 5000 ms), it closes the stream and sets IStopThis. The read then
+                    // fails with ObjectDisposedException, and the catch block reports it as a timeout,
+                    // not a user stop.
                     stopwatch.Restart();
                     Task.Run(delegate
                     {
-                        while (true)
+                        while (!flag)
                         {
                             if (stopwatch.ElapsedMilliseconds > SettingsCurrent.WaitResponceTime * 1000)
                             {

@@ -1,6 +1,7 @@
 using ChannelBase;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Text;
 using System.Windows.Controls;
 using ChannelTcpIpDalnovo.SettingPanel.View;
@@ -95,12 +96,12 @@ namespace ChannelTcpIpDalnovo
             {
                 SettingsCurrent = new ConnectionSetting();
                 // Searches the working directory and every subfolder. If no Ethernet_IS.dll is
-                // found, dllPath[0] throws here, and the exception leaves the constructor because
-                // nothing catches it. With several matches, the first one returned is used.
+                // found, DllPath stays null and Open reports the missing driver. With several
+                // matches, the first one returned is used.
                 string[] dllPath = Directory.GetFiles(Directory.GetCurrentDirectory(), "Ethernet_IS.dll",
                       SearchOption.AllDirectories);
-                MyLogger.Logger.WriteLog(String.Format("Dll dalnovo path: {0}", dllPath[0]), MyLogger.LogType.ConfiguratorLog, MyLogger.LogsLevel.Debug);
-                SettingsCurrent.DllPath = dllPath[0];
+                MyLogger.Logger.WriteLog(String.Format("Dll dalnovo path: {0}", dllPath.FirstOrDefault()), MyLogger.LogType.ConfiguratorLog, MyLogger.LogsLevel.Debug);
+                SettingsCurrent.DllPath = dllPath.FirstOrDefault();
             }
         }
 
@@ -123,13 +124,13 @@ namespace ChannelTcpIpDalnovo
                     SettingsCurrent = setting;
 
                     // DllPath is always replaced by a fresh search after loading, so the path
-                    // stored in the JSON is never used. If the file deserializes to null, this
-                    // line throws and the catch returns false, so the constructor falls back to
-                    // defaults.
+                    // stored in the JSON is never used (null when no driver is found). If the file
+                    // deserializes to null, this line throws and the catch returns false, so the
+                    // constructor falls back to defaults.
                     string[] dllPath = Directory.GetFiles(Directory.GetCurrentDirectory(), "Ethernet_IS.dll",
                                       SearchOption.AllDirectories);
-                    MyLogger.Logger.WriteLog(String.Format("Dll dalnovo path: {0}", dllPath[0]), MyLogger.LogType.ConfiguratorLog, MyLogger.LogsLevel.Debug);
-                    SettingsCurrent.DllPath = dllPath[0];
+                    MyLogger.Logger.WriteLog(String.Format("Dll dalnovo path: {0}", dllPath.FirstOrDefault()), MyLogger.LogType.ConfiguratorLog, MyLogger.LogsLevel.Debug);
+                    SettingsCurrent.DllPath = dllPath.FirstOrDefault();
                     return true;
                 }
                 else

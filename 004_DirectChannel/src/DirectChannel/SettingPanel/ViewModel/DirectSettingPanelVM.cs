@@ -29,10 +29,9 @@ namespace DirectChannel.SettingPanel.ViewModel
 				ComPortNames.Add(portName);
 			}			
 
-			// Selects ProtocolType.Mek (0) whatever protocol was stored, and sets the Mek/Spds
-			// visibility. Visibility fields start as Visible (enum value 0) until a setter changes
-			// them.
-			MeterProtType = 0;
+			// Selects the stored protocol and sets the Mek/Spds visibility. Visibility fields start
+			// as Visible (enum value 0) until a setter changes them.
+			MeterProtType = (int)model.Protocol;
 			MeterCommProf = (int)model.CommProf;
 			// Goes through the setter so Gmac/High visibility follows the stored level.
 			MeterSecure = (int)model.SecureLevel;
