@@ -38,7 +38,7 @@ namespace JaltaRen.Tests
             Logger.LogDirectory = Path.Combine(Path.GetTempPath(), "jaltaren-log-test");
             string text = "exchange " + System.Guid.NewGuid();
             Logger.WriteLog(text, LogType.ExchangeLog, LogsLevel.Info);
-            Assert.Contains(Logger.ExchangeLogTemp, l => l.EndsWith(text));
+            Assert.Contains(Logger.ExchangeLogTemp, l => l.EndsWith(text + System.Environment.NewLine));
             Assert.Contains(Directory.GetFiles(Logger.LogDirectory), f => File.ReadAllText(f).Contains(text));
         }
 

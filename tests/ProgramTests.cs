@@ -159,6 +159,75 @@ namespace JaltaRen.Tests
         }
 
         /// <summary>
+        /// "Отправить строку" с флажком "Text" по SMS-модему: модему уходит hex текста в кодовой странице 1251.
+        /// Модем за каналом играет RecordingChannel.
+        /// </summary>
+        [Fact]
+        public void SendStringTextGoesToModemAsCp1251Hex()
+        {
+            CreateModel();
+            var channels = ModelInitializator.Model.Channels;
+            var modem = channels[SendingChannel.SmsModem];
+            var recorder = new RecordingChannel();
+            channels[SendingChannel.SmsModem] = recorder;
+            // без сохранённого типа модуля: окно модуля (WPF) при создании не загружается
+            var settings = (System.Configuration.ApplicationSettingsBase)typeof(ModelInitializator).Assembly
+                .GetType("JaltaRen.Properties.Settings").GetProperty("Default").GetValue(null);
+            var savedType = settings["SelectedModulType"];
+            settings["SelectedModulType"] = "";
+            try
+            {
+                var vm = new JaltaRen.ViewModel.WindowVM.MainViewModel();
+                IModul modul = ModelInitializator.Model.Moduls["GSM II"];
+                modul.SelectedChannel = SendingChannel.SmsModem;
+                typeof(JaltaRen.ViewModel.WindowVM.MainViewModel).GetField("CurrentModul", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(vm, modul);
+                vm.IsText = true;
+                vm.TextForSendOnce = "AT Ок";
+                vm.SendStringCommand.Execute(null);
+                Assert.True(recorder.Sent.Wait(5000));
+                var sms = Assert.IsType<Dictionary<int, (string Message, string Destinator)>>(recorder.Message);
+                Assert.Equal("415420CEEA", sms[1].Message);
+            }
+            finally
+            {
+                channels[SendingChannel.SmsModem] = modem;
+                settings["SelectedModulType"] = savedType;
+            }
+        }
+
+        private class RecordingChannel : IChannel
+        {
+            public readonly System.Threading.ManualResetEventSlim Sent = new System.Threading.ManualResetEventSlim();
+            public object Message;
+            public SendingChannel ChannelType => SendingChannel.SmsModem;
+            public string ChannelName => "";
+            public object Settings { get; set; }
+            public string GetChannelName() => "";
+            public System.Windows.Controls.Control GetLeftSettingControl() => null;
+            public System.Windows.Controls.Control GetRightSettingControl() => null;
+            public string GetLeftSettingName() => "";
+            public string GetRightSettingName() => "";
+            public bool CheckSettingValid() => true;
+            public void SaveSetting() { }
+            public List<string> GetPhoneNumbers() => new List<string> { "+70000000000" };
+            public bool IsOpen() => true;
+            public MessagingResult Open() => MessagingResult.Success();
+            public MessagingResult Close() => MessagingResult.Success();
+            public MessagingResult Send(object sendMessage, int ModulePlatform, System.Threading.CancellationToken token, string phoneNumber = null, object CallBackObj = null, bool IsMcp = false)
+            {
+                Message = sendMessage;
+                Sent.Set();
+                return MessagingResult.Success();
+            }
+            public MessagingResult SaveOnSim(object sendMessage, string phoneNumber) => MessagingResult.Success();
+            public MessagingResult LoadFromStorage(byte storage, bool onlyData) => MessagingResult.Success();
+            public MessagingResult ClearSmsStorage(byte storage) => MessagingResult.Success();
+            public event OnOpenPortHandler OnOpenPort;
+            public event OnClosePortHandler OnClosePort;
+            public event OnOnceSendMessage OnOnceSendMessage;
+        }
+
+        /// <summary>
         /// CRC кадра MCP по байтам [from, to) и двум нулям, как его считают обе стороны.
         /// </summary>
         private static ushort Crc(byte[] data, int from, int to)

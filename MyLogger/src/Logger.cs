@@ -20,7 +20,11 @@ namespace MyLogger
     /// </summary>
     public static class Logger
     {
-        private static readonly object locker = new object();
+        /// <summary>
+        /// Строки пишутся под этой блокировкой из потоков обмена; под ней же окно журнала читает и
+        /// очищает ExchangeLogTemp.
+        /// </summary>
+        public static readonly object Locker = new object();
 
         public static string LogDirectory = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "EvviNor", "logs");
 
@@ -29,11 +33,11 @@ namespace MyLogger
         public static void WriteLog(string text, LogType type, LogsLevel level)
         {
             string line = $"{DateTime.Now:yyyy-MM-dd HH:mm:ss.fff} [{level}] {text}";
-            lock (locker)
+            lock (Locker)
             {
                 if (type == LogType.ExchangeLog)
                 {
-                    ExchangeLogTemp?.Add(line);
+                    ExchangeLogTemp?.Add(line + Environment.NewLine);
                 }
                 try
                 {

@@ -259,6 +259,18 @@ namespace JaltaRen.View.Windows
             }
         }
 
+        /// <summary>
+        /// One send-string window with this window's view model: opened once, then brought to the
+        /// front.
+        /// </summary>
+        private void OpenSendString(object sender, RoutedEventArgs e)
+        {
+            if (SendString.sendString == null)
+                SendString.Open(DataContext);
+            else
+                SendString.DoActive();
+        }
+
         private void TextBlock_MouseDown(object sender, MouseButtonEventArgs e)
         {
 

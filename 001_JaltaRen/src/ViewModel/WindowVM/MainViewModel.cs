@@ -872,7 +872,8 @@ namespace JaltaRen.ViewModel.WindowVM
             {
                 return _ClearLog ?? (_ClearLog = new RelayCommand(obj =>
                 {
-                    ExchangeLogText.Clear();
+                    lock (Logger.Locker)
+                        ExchangeLogText.Clear();
                 }));
             }
         }
@@ -958,9 +959,7 @@ namespace JaltaRen.ViewModel.WindowVM
                                     // Reconvert the decimal to an hex
                                     hex.Append(b.ToString("X2"));
                                 }
-                                // The dictionary receives the original string, not the hex text
-                                // built above.
-                                SMSs.Add(count, (itemm, "    "));
+                                SMSs.Add(count, (hex.ToString(), "    "));
                             }
                         }
                         else

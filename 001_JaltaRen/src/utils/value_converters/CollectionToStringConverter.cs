@@ -13,27 +13,32 @@ namespace JaltaRen.utils.value_converters
             // Anything other than an ObservableCollection<string> in values[0] yields an empty
             // string.
             var collection = values[0] as ObservableCollection<string>;
-            // Past 300 entries the bound source collection itself is cleared, so the display
-            // restarts empty.
-            if (collection != null && collection.Count > 300)
-                collection.Clear();
-            try
+            // The logger adds lines from the exchange's threads under Logger.Locker, so they are
+            // read under it as well.
+            lock (Logger.Locker)
             {
-                if (collection != null && collection.Count > 0)
+                // Past 300 entries the bound source collection itself is cleared, so the display
+                // restarts empty.
+                if (collection != null && collection.Count > 300)
+                    collection.Clear();
+                try
                 {
-                    return string.Join("", collection);
+                    if (collection != null && collection.Count > 0)
+                    {
+                        return string.Join("", collection);
+                    }
+
+                    return string.Empty;
+
                 }
-
-                return string.Empty;
-
-            }
-            catch (Exception ex)
-            {
-                Logger.WriteLog(ex.Message + "\n" + ex.Source + "\n" + ex.StackTrace,
-                    LogType.File,
-                    LogsLevel.Exception);
-                collection.Clear();
-                return string.Empty;
+                catch (Exception ex)
+                {
+                    Logger.WriteLog(ex.Message + "\n" + ex.Source + "\n" + ex.StackTrace,
+                        LogType.File,
+                        LogsLevel.Exception);
+                    collection.Clear();
+                    return string.Empty;
+                }
             }
         }
 
