@@ -96,7 +96,7 @@ namespace JaltaRen.Tests
                 int before = ChannelSupportMain.Channels.Count;
                 ChannelSupportMain.LoadAssembly();
                 var added = ChannelSupportMain.Channels.Skip(before).ToList();
-                Assert.Equal(5, added.Select(c => c.ChannelType).Distinct().Count());
+                Assert.Equal(6, added.Select(c => c.ChannelType).Distinct().Count());
                 var dalnovo = added.Last(c => c.ChannelType == SendingChannel.TcpIpDalnovo);
                 Assert.Null(((ConnectionSetting)dalnovo.Settings).DllPath);
                 Assert.Equal(Results.Error, dalnovo.Open().Result);

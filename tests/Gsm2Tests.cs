@@ -232,5 +232,40 @@ namespace JaltaRen.Tests
                 Directory.Delete(dir, true);
             }
         }
+
+        /// <summary>
+        /// GSM IV - тоже GSM2, но выбор канала хранит в своём файле настроек: сохранение одного модуля не
+        /// меняет канал другого.
+        /// </summary>
+        [Fact]
+        public void TwoModulesKeepTheirOwnChannelAfterSaveAndReload()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "Gsm2Tests_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            string folder = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + "\\EvviNor\\ModuleSetting\\";
+            var settings = new[] { "GSM2Setting.json", "GSM4Setting.json" }.Select(f => folder + f).ToDictionary(f => f, f => File.Exists(f) ? File.ReadAllText(f) : null);
+            try
+            {
+                // как программа при запуске: новый модуль и SetModel, который читает файл настроек
+                GSM2 Load(GSM2 modul, string file) { modul.SetModel(Shipped(), Path.Combine(dir, file)); return modul; }
+                var gsm2 = Load(new GSM2(), "GSM II.json");
+                var gsm4 = Load(new GSM4Lib.GSM4(), "GSM IV.json");
+                gsm2.model.SelectedChannel = SendingChannel.TcpIp;
+                gsm4.model.SelectedChannel = SendingChannel.DirectChannel;
+                gsm2.SaveSetting();
+                gsm4.SaveSetting();
+
+                Assert.Equal(SendingChannel.TcpIp, Load(new GSM2(), "GSM II.json").model.SelectedChannel);
+                Assert.Equal(SendingChannel.DirectChannel, Load(new GSM4Lib.GSM4(), "GSM IV.json").model.SelectedChannel);
+            }
+            finally
+            {
+                foreach (var file in settings)
+                {
+                    if (file.Value != null) File.WriteAllText(file.Key, file.Value); else File.Delete(file.Key);
+                }
+                Directory.Delete(dir, true);
+            }
+        }
     }
 }

@@ -4,6 +4,8 @@ using System.IO;
 using System.Linq;
 using ChannelBase;
 using CommunicationModule.ViewModel.UserMode;
+using GSM2Lib.Util.Validation;
+using GSM2Lib.ViewModel.Editors;
 using GSM4Lib;
 using GSM4Lib.Parser;
 using GSM4Lib.Util;
@@ -117,6 +119,28 @@ namespace JaltaRen.Tests
             frame.RefreshAll();
             Assert.Equal(2u, frame.SelectedIndexChannel);
             Assert.Equal(2u, frame.SelectedIndexFrequ);
+        }
+
+        /// <summary>
+        /// Каждый режим и каждая частота, которые экспертный редактор берёт из 0x22 файла, есть в рамке: байт
+        /// после RefreshAll остаётся тем же.
+        /// </summary>
+        [Fact]
+        public void EveryModeAndBandOfTheFileHasItsPlaceInTheFrame()
+        {
+            CultureInfo.CurrentCulture = new CultureInfo("ru-RU");
+            var gsm4 = Module();
+            var editor = new Gsm2ModuleWorkViewModel(new ValidationServiceNothing(), Param(gsm4, 0x22), 0);
+            editor.UpdateTitles();
+            var frame = new GSM4FrameVM(gsm4);
+            Assert.Equal(new[] { 0, 1, 2, 6 }, editor.FixedValuesNetWork.Values);
+            Assert.Equal(new[] { 0, 1, 2 }, editor.FixedValuesFrequencyRate.Values);
+            foreach (int value in editor.FixedValuesNetWork.Values.SelectMany(m => editor.FixedValuesFrequencyRate.Values, (m, b) => m | b << 4))
+            {
+                Param(gsm4, 0x22).GsmValues[0].Value = value;
+                frame.RefreshAll();
+                Assert.Equal(value, Convert.ToInt32(Param(gsm4, 0x22).GsmValues[0].Value));
+            }
         }
 
         [Fact]

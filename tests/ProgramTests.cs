@@ -50,10 +50,10 @@ namespace JaltaRen.Tests
             Assert.Equal("GSM + 4G LTE", model.ModulClasses["GSM IV"].ModulNameShow);
             Assert.Equal(new List<int> { 8420 }, model.ModulClasses["GSM IV"].Platforms);
 
-            // Каждая DLL папки Channels даёт канал своего типа.
-            var channelDlls = Dlls("Channels").Select(Path.GetFileNameWithoutExtension).OrderBy(x => x).ToList();
+            // Каждая DLL папки Channels даёт канал своего типа, ChannelSupport - канал «только текст».
+            var channelDlls = Dlls("Channels").Select(Path.GetFileNameWithoutExtension).ToList();
             Assert.NotEmpty(channelDlls);
-            Assert.Equal(channelDlls, model.Channels.Values.Select(c => c.GetType().Assembly.GetName().Name).OrderBy(x => x));
+            Assert.Equal(channelDlls.Append("ChannelSupport").OrderBy(x => x), model.Channels.Values.Select(c => c.GetType().Assembly.GetName().Name).OrderBy(x => x));
             Assert.All(model.Channels, c => Assert.Equal(c.Key, c.Value.ChannelType));
 
             // Каждый класс модуля папки Moduls получает описание из файла своего ModulName и свои каналы.
@@ -69,6 +69,19 @@ namespace JaltaRen.Tests
                 Assert.Equal(model.Channels.Values.Where(c => modul.ModulAvaibleChannel.Contains(c.ChannelType)), modul.Channels);
                 Assert.Contains(modul.Channels, c => c.ChannelType == SendingChannel.TcpIp);
             }
+        }
+
+        /// <summary>
+        /// Канал «только текст» ни одна DLL не даёт: его создаёт ChannelSupport, и модель отдаёт его каждому модулю.
+        /// </summary>
+        [Fact]
+        public void TextOnlyChannelReachesEveryModule()
+        {
+            CreateModel();
+            IChannel text = ModelInitializator.Model.Channels[SendingChannel.OnlyText];
+
+            Assert.Equal(ResourcesLib.Properties.Resources.Lang_SendTypeSms, text.GetChannelName());
+            Assert.All(ModelInitializator.Model.Moduls.Values, m => Assert.Contains(text, m.Channels));
         }
 
         [Theory]

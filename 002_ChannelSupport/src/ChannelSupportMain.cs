@@ -87,6 +87,11 @@ namespace ChannelSupport
                     Console.WriteLine(errorMessage);
                 }
             }
+            // The text-only channel is no DLL of Channels: it comes after their channels, once.
+            if (!ChannelTypes.Contains(typeof(OnlyTextChannel)))
+            {
+                ChannelTypes.Add(typeof(OnlyTextChannel));
+            }
             foreach (var type in ChannelTypes)
             {
                 // Each type needs a parameterless constructor. Repeated calls add duplicates

@@ -22,7 +22,7 @@ namespace JaltaRen.Model
         public Dictionary<string, Modul> ModulClasses = new Dictionary<string, Modul>();
 
         /// <summary>
-        /// Каналы, найденные ChannelSupport в папке Channels; первый канал каждого типа.
+        /// Каналы ChannelSupport (из папки Channels и «только текст»); первый канал каждого типа.
         /// </summary>
         public void FillChannels()
         {

@@ -28,10 +28,11 @@ namespace GSM2Lib
         public string AccessPassword { get; set; }
         public string ConfigFilePath { get; set; }
         /// <summary>
-        /// A fixed per-user file holding the channel choice and send flags. This is separate from
-        /// ConfigFilePath, which holds the serialized modul.
+        /// A per-user file of each module class (GSM2Setting.json, GSM4Setting.json, NB01Setting.json)
+        /// holding the channel choice and send flags. This is separate from ConfigFilePath, which
+        /// holds the serialized modul.
         /// </summary>
-        private string SettingsPath = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + "\\EvviNor\\ModuleSetting\\GSM2Setting.json";
+        private string SettingsPath => Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + "\\EvviNor\\ModuleSetting\\" + GetType().Name + "Setting.json";
 
         private ModulLib.Modul _modul;
         public ModulLib.Modul modul
@@ -205,7 +206,7 @@ namespace GSM2Lib
             {
                 foreach (Group Group in modul.GroupParameters)
                 {
-                    foreach (Parametr Param in Group.GroupParam)
+                    foreach (Parametr Param in Group.GroupParam.ToList())
                     {
                         // Parameters are matched by Header. A parameter not yet in the model is
                         // added by reference, not copied.
@@ -234,6 +235,9 @@ namespace GSM2Lib
                                 // so editors bound to those objects keep working.
                                 NewgsmValue.Value = gsmValue.Value;
                             }
+                            // The new modul then holds the model's parameter, the one the editors
+                            // change, so what it saves later is what was edited.
+                            Group.GroupParam[Group.GroupParam.IndexOf(Param)] = oldParam;
                         }
                         else
                         {

@@ -53,6 +53,8 @@ namespace GSM4Lib
             {
                 mainView = new MainView();
                 mainViewModel = new MainViewModel(this);
+                // As GSM II's view model does at its end: fills the editors and lists from the model.
+                mainViewModel.RefreshView();
                 mainView.DataContext = mainViewModel;
             }
             catch (Exception ex)

@@ -114,6 +114,9 @@ namespace NB01Lib
                 mainView = new MainView();
                 mainViewModel = new MainViewModel(this);
                 UseModeEditor();
+                // As GSM II's view model does at its end, once the mode editor is in: loads the
+                // editors from the model.
+                mainViewModel.RefreshView();
                 mainView.DataContext = mainViewModel;
             }
             catch (Exception ex)

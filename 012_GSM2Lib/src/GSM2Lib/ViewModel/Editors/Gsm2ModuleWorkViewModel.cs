@@ -301,11 +301,12 @@ namespace GSM2Lib.ViewModel.Editors
             // throws on a name already present.
             FixedValuesNetWorkName.Clear();
             FixedValuesNetWork.Clear();
-            // The first eight fixed values are network types and every later one is a band, so the
-            // list needs at least eight entries.
+            // The network types come first, from value 0; the bands follow, again from value 0
+            // (GSM II lists eight network types, GSM IV four).
             List<FixedValue> fixedValue = (_Param.GsmValues.FirstOrDefault(y => y.MarkForUserMode == _MarkForUserMode) as GsmValueFixed).FixedValues;
+            int bands = fixedValue.FindIndex(1, x => x.Value == 0);
 
-            for (int i = 0; i < 8; i++)
+            for (int i = 0; i < bands; i++)
             {
                 FixedValuesNetWorkName.Add(fixedValue[i].Name[System.Globalization.CultureInfo.CurrentCulture.Name].ToString());
                 // Names looked up by the current culture name become the keys, so they must be
@@ -316,7 +317,7 @@ namespace GSM2Lib.ViewModel.Editors
 
             FixedValuesFrequencyRateName.Clear();
             FixedValuesFrequencyRate.Clear();
-            for (int i = 8; i < fixedValue.Count; i++)
+            for (int i = bands; i < fixedValue.Count; i++)
             {
                 FixedValuesFrequencyRateName.Add(fixedValue[i].Name[System.Globalization.CultureInfo.CurrentCulture.Name].ToString());
                 FixedValuesFrequencyRate.Add(fixedValue[i].Name[System.Globalization.CultureInfo.CurrentCulture.Name].ToString(), Convert.ToInt16(fixedValue[i].Value));
