@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using GSM2Lib.Parser;
 using MVVMSupport;
 using MyLogger;
 using ResourcesLib.Properties;
@@ -13,23 +14,24 @@ namespace JaltaRen.Tests
     public class BaseTests
     {
         [Fact]
-        public void ResourceResolvesAndFollowsLocalizeCulture()
+        public void LocalizeCultureSwitchesResourcesAndModuleTexts()
         {
             Assert.Equal("Сетевой режим", Resources.Lang_SendTypeTcpIp);
+            // the test platform's own satellites (cs, de, ...) are not ResourcesLib cultures
+            Assert.Equal(new[] { CultureInfo.InvariantCulture, new CultureInfo("en-US") }, ResourcesLib.ResClass.GetLangCollection());
             var old = LocalizeDictionary.Instance.Culture;
             try
             {
-                LocalizeDictionary.Instance.Culture = new CultureInfo("de-DE");
-                Assert.Equal("de-DE", CultureInfo.CurrentUICulture.Name);
-                // only the neutral resources ship: another culture falls back to them
-                Assert.Equal("Сетевой режим", Resources.Lang_SendTypeTcpIp);
+                LocalizeDictionary.Instance.Culture = new CultureInfo("en-US");
+                Assert.Equal("Network mode", Resources.Lang_SendTypeTcpIp);
+                // the parameter's name comes from "GSM II.json" by CultureInfo.CurrentCulture.Name
+                var reply = new ParseStatusResponce(Gsm2Tests.Module(Gsm2Tests.Shipped())).ParseResponce("ERR_05_23", null);
+                Assert.Equal("Error #5: Wrong command mode response: Access point (APN)", reply.Message);
             }
             finally
             {
                 LocalizeDictionary.Instance.Culture = old;
             }
-            // the test platform's own satellites (cs, de, ...) are not ResourcesLib cultures
-            Assert.Equal(new[] { CultureInfo.InvariantCulture }, ResourcesLib.ResClass.GetLangCollection());
         }
 
         [Fact]

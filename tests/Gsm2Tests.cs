@@ -41,10 +41,10 @@ namespace JaltaRen.Tests
         internal const string Ntp = "2B" + "01" + "0018" + "03" + "706F6F6C2E6E74702E6F7267" + "00" + "17";
         private const string Mode = "221117";
 
-        private static Modul Shipped() =>
+        internal static Modul Shipped() =>
             JsonConvert.DeserializeObject<Modul>(File.ReadAllText(Path.Combine("Configuration files", "GSM II.json")), Auto);
 
-        private static GSM2 Module(Modul modul, string configPath = "GSM II.json")
+        internal static GSM2 Module(Modul modul, string configPath = "GSM II.json")
         {
             var gsm2 = new GSM2();
             gsm2.SetModel(modul, configPath);

@@ -1,23 +1,36 @@
 // Замена библиотеки WPFLocalizeExtension (пакет не отдаётся NuGet'ом здесь): только члены,
-// которые вызывает программа, - текущая культура, список культур, для которых есть ресурсы,
-// и чтение локализованного значения по ключу "Сборка:Словарь:Ключ".
+// которые вызывают программа и XAML её частей, - текущая культура (как у библиотеки, потоку ставятся и
+// CurrentUICulture, и CurrentCulture), список культур, для которых есть ресурсы, чтение
+// локализованного значения по ключу "Сборка:Словарь:Ключ" и расширение разметки
+// {lex:Loc Сборка:Словарь:Ключ} под XAML-пространством библиотеки, значение которого
+// перечитывается при смене культуры.
 using System;
 using System.Collections.ObjectModel;
+using System.ComponentModel;
 using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Resources;
 using System.Threading;
+using System.Windows.Data;
+using System.Windows.Markup;
+using WPFLocalizeExtension.Engine;
+
+[assembly: XmlnsDefinition("https://github.com/XAMLMarkupExtensions/WPFLocalizeExtension", "WPFLocalizeExtension.Extensions")]
 
 namespace WPFLocalizeExtension.Engine
 {
-    public class LocalizeDictionary
+    public class LocalizeDictionary : INotifyPropertyChanged
     {
         public static LocalizeDictionary Instance { get; } = new LocalizeDictionary();
 
+        public event PropertyChangedEventHandler PropertyChanged;
+
         /// <summary>
-        /// Культура интерфейса: её берут ресурсы (ResourceManager без своей культуры) и поток UI.
+        /// Культура интерфейса: её берут ресурсы (ResourceManager без своей культуры), поток UI и новые потоки.
+        /// Она же CurrentCulture: по её имени модули берут тексты из своих файлов описания. Смену слышат
+        /// привязки {lex:Loc}.
         /// </summary>
         public CultureInfo Culture
         {
@@ -25,7 +38,10 @@ namespace WPFLocalizeExtension.Engine
             set
             {
                 CultureInfo.DefaultThreadCurrentUICulture = value;
+                CultureInfo.DefaultThreadCurrentCulture = value;
                 Thread.CurrentThread.CurrentUICulture = value;
+                Thread.CurrentThread.CurrentCulture = value;
+                PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(Culture)));
             }
         }
 
@@ -63,8 +79,38 @@ namespace WPFLocalizeExtension.Engine
 
 namespace WPFLocalizeExtension.Extensions
 {
-    public class LocExtension
+    /// <summary>
+    /// {lex:Loc Сборка:Словарь:Ключ}: привязка OneWay к LocalizeDictionary.Instance.Culture, которая при каждой
+    /// смене культуры читает значение по ключу заново. Что отдать цели, решает Binding.ProvideValue: свойству
+    /// зависимости - выражение привязки, Setter.Value - саму привязку (её ставит стиль).
+    /// </summary>
+    public class LocExtension : MarkupExtension, IValueConverter
     {
+        private readonly string key;
+
+        public LocExtension(string key)
+        {
+            this.key = key;
+        }
+
+        public override object ProvideValue(IServiceProvider serviceProvider)
+        {
+            var binding = new Binding(nameof(LocalizeDictionary.Culture)) { Source = LocalizeDictionary.Instance, Mode = BindingMode.OneWay, Converter = this };
+            return binding.ProvideValue(serviceProvider);
+        }
+
+        // Convert и ConvertBack открытые, а не явные: явная реализация интерфейса WPF попала бы в фасад тестов
+        // (tests/WpfFacade.cs) с параметрами object, и другие конвертеры сборок перестали бы там загружаться.
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            return GetLocalizedValue<object>(key, value as CultureInfo, null);
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            throw new NotSupportedException();
+        }
+
         /// <summary>
         /// key - "Сборка:Словарь:Ключ"; словарь ищется в загруженной сборке как Сборка.Properties.Словарь
         /// или Сборка.Словарь. Без значения - default(T).
