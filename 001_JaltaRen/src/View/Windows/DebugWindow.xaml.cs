@@ -29,7 +29,7 @@ namespace JaltaRen.View.Windows
 
         private void Ok_Click(object sender, RoutedEventArgs e)
         {
-            cMessageBox.Close();
+            this.Close();
         }
 
         public static void Close(bool some)
