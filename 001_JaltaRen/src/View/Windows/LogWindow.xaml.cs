@@ -36,7 +36,7 @@ namespace JaltaRen.View.Windows
 
         private void Ok_Click(object sender, RoutedEventArgs e)
         {
-            cMessageBox.Close();
+            this.Close();
         }
 
         /// <summary>
