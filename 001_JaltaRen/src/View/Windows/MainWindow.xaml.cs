@@ -83,14 +83,14 @@ namespace JaltaRen.View.Windows
                 this.WindowState = WindowState.Maximized;
             else
             {
-                if (Properties.Settings.Default.Top != double.PositiveInfinity || Properties.Settings.Default.Top != double.NegativeInfinity)
+                if (Properties.Settings.Default.Top != double.PositiveInfinity && Properties.Settings.Default.Top != double.NegativeInfinity)
 
                     this.Top = Properties.Settings.Default.Top;
-                if (Properties.Settings.Default.Left != double.PositiveInfinity || Properties.Settings.Default.Top != double.NegativeInfinity)
+                if (Properties.Settings.Default.Left != double.PositiveInfinity && Properties.Settings.Default.Left != double.NegativeInfinity)
                     this.Left = Properties.Settings.Default.Left;
-                if (Properties.Settings.Default.Height != double.PositiveInfinity || Properties.Settings.Default.Height != double.NegativeInfinity)
+                if (Properties.Settings.Default.Height != double.PositiveInfinity && Properties.Settings.Default.Height != double.NegativeInfinity)
                     this.Height = Properties.Settings.Default.Height;
-                if (Properties.Settings.Default.Width != double.PositiveInfinity || Properties.Settings.Default.Width != double.NegativeInfinity)
+                if (Properties.Settings.Default.Width != double.PositiveInfinity && Properties.Settings.Default.Width != double.NegativeInfinity)
                     this.Width = Properties.Settings.Default.Width;
             }
             
