@@ -504,7 +504,7 @@ namespace JaltaRen.utils.SmsSupporter
             {
                 // Each Push method uses its own length limit, which sets how much room is left for
                 // the text it adds.
-                if (SmsList[i].Length <= 126)
+                if (SmsList[i].Length + newPasswordText.Length <= 126)
                 {
                     // Drops the trailing "03" so more parameters can be added before the message
                     // is closed again.
@@ -652,7 +652,7 @@ namespace JaltaRen.utils.SmsSupporter
 
                 // When a parameter pushes the text past 118 characters, the text collected before
                 // it is sent, and i-- retries that parameter in a new message.
-                if (stringBuilder.Length > 118)
+                if (stringBuilder.Length > 118 && buffer.Length > 0)
                 {
                     // The header is put together in reverse by inserting at index 0: "02", then
                     // the password, then "01".
