@@ -20,6 +20,8 @@ namespace JaltaRen.utils.mvvm
 
         private Dictionary<string, ICollection<string>> _validationErrors = new Dictionary<string, ICollection<string>>();
 
+        private readonly Dictionary<string, int> _validationVersions = new Dictionary<string, int>();
+
         /// <summary>
         /// Uses the application's dispatcher so that notifications from any thread reach the UI
         /// thread; without an Application it falls back to the dispatcher of the constructing
@@ -91,10 +93,17 @@ namespace JaltaRen.utils.mvvm
         protected async void ValidationText(string text, string propertyKey)
         {
             ICollection<string> validationErrors = null;
+            int version;
+            _validationVersions.TryGetValue(propertyKey, out version);
+            _validationVersions[propertyKey] = ++version;
             // The check runs on a pool thread so typing does not block the UI; the errors come
             // back through the captured out variable.
-            bool resultIsValid = await Task.Run(() => _service.ValidationText(text, out validationErrors)).ConfigureAwait(false);
-            // Holds the result of whichever check finished last, for any field.
+            bool resultIsValid = await Task.Run(() => _service.ValidationText(text, out validationErrors));
+            if (_validationVersions[propertyKey] != version)
+            {
+                return;
+            }
+            // Holds the result of the latest applied check, for any field.
             isValid = resultIsValid;
             if (!isValid)
             {
