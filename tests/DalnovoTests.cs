@@ -82,13 +82,15 @@ namespace JaltaRen.Tests
         [Fact]
         public void ChannelsLoadWithoutDriver()
         {
-            // папка программы без Ethernet_IS.dll: каналы загружаются, Dalnovo отказывает при Open
+            // папка программы без Ethernet_IS.dll, с неуправляемой dll среди каналов: каналы загружаются,
+            // Dalnovo отказывает при Open
             string dir = Path.Combine(Path.GetTempPath(), "jaltaren-nodriver-" + Guid.NewGuid());
             Directory.CreateDirectory(Path.Combine(dir, "Channels"));
             foreach (var dll in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "Channels")))
             {
                 File.Copy(dll, Path.Combine(dir, "Channels", Path.GetFileName(dll)));
             }
+            File.WriteAllBytes(Path.Combine(dir, "Channels", "Native.dll"), new byte[] { (byte)'M', (byte)'Z', 0, 0 });
             string old = Directory.GetCurrentDirectory();
             Directory.SetCurrentDirectory(dir);
             try

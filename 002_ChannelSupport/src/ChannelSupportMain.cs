@@ -86,6 +86,10 @@ namespace ChannelSupport
                     string errorMessage = sb2.ToString();
                     Console.WriteLine(errorMessage);
                 }
+                catch (BadImageFormatException ex)
+                {
+                    Console.WriteLine(ex.Message);
+                }
             }
             // The text-only channel is no DLL of Channels: it comes after their channels, once.
             if (!ChannelTypes.Contains(typeof(OnlyTextChannel)))
