@@ -195,7 +195,7 @@ namespace Oblatia.Tpo
 
         protected bool IsFunction(string funcName, Type type)
         {
-            var del = Marshal.GetDelegateForFunctionPointer(GetProcAddress(funcName), type);
+            var del = TryGetFunction(funcName, type);
             return del != null;
         }
 
