@@ -220,10 +220,10 @@ namespace Oblatia.TpoCommunication
         // необходимо заполнить в память библиотеки (с помощью диалога SetCommunications)
         public int SetCommunications( string fileName)
         {
-            // Encoding.Unicode gives UTF-16LE, two bytes per character, so "a.ini" becomes 10
-            // bytes. No terminating zero is appended.
+            // Encoding.Unicode gives UTF-16LE, two bytes per character, so "a.ini" becomes 12
+            // bytes with the two-byte terminating zero appended.
             return (GetFunction("SetCommunications", typeof(SetCommunicationsFunction)) as SetCommunicationsFunction).Invoke(
-                System.Text.Encoding.Unicode.GetBytes(fileName));
+                System.Text.Encoding.Unicode.GetBytes(fileName + "\0"));
         }
 
         // функция передачи данных из хоста на интерфейс
