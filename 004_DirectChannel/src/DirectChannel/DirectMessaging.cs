@@ -251,7 +251,7 @@ namespace DirectChannel
                         answer = SendDirectData(message, token, MAX_WAITE_TIME);
                         if (answer.Result == Results.Success)
                         {
-                            answer = OnOnceSendMessage?.Invoke(phoneNumber, answer.RecivedMessage[0], ModulePlatform);
+                            answer = OnOnceSendMessage?.Invoke(phoneNumber, answer.RecivedMessage[0], ModulePlatform) ?? answer;
                             // Any handler result other than success stops the whole batch.
                             if (answer == null || answer.Result == Results.Success)
                             {
