@@ -57,7 +57,7 @@ namespace ChannelTcpIP
 
             // Text starting with ASCII "01" and of even length is read as hex digits, two per
             // byte; anything else is sent as is. At least two bytes are needed for this check.
-            if (settings_msg[0] != 0x01 && settings_msg[0] == '0' && settings_msg[1] == '1' && settings_msg.Length % 2 == 0)
+            if (settings_msg[0] != 0x01 && settings_msg[0] == '0' && settings_msg.Length >= 2 && settings_msg[1] == '1' && settings_msg.Length % 2 == 0)
             {
                 msg = new byte[settings_msg.Length / 2];
                 for (int i_param = 0; i_param < msg.Length; i_param++)
