@@ -20,9 +20,9 @@ namespace ChannelTcpIP.Validation
             validationErrors = new List<string>();
 
             int counter = 0;
-            // If parsing fails, counter stays 0, so non-numeric text is judged as 0 against the
+            // If parsing fails, non-numeric text is reported as outside both
             // bounds.
-            int.TryParse(text, out counter);
+            bool parsed = int.TryParse(text, out counter);
 
             // Empty text reports only the empty-field error, and the range is not checked.
             if (string.IsNullOrEmpty(text))
@@ -31,11 +31,11 @@ namespace ChannelTcpIP.Validation
             }
             else
             {
-                if (counter < minValue)
+                if (!parsed || counter < minValue)
                 {
                     validationErrors.Add($"{Resources.Lang_ValidateMinimum}{minValue}");
                 }
-                if (counter > maxValue)
+                if (!parsed || counter > maxValue)
                 {
                     validationErrors.Add($"{Resources.Lang_ValidateMaximum}{maxValue}");
                 }
