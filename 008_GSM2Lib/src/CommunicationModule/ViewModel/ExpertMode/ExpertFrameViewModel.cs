@@ -42,14 +42,18 @@ namespace CommunicationModule.ViewModel.ExpertMode
             _CurrentRegionName = CultureInfo.CurrentCulture.Name;
             foreach (ExpertGroup i in ExpertGroups)
             {
-                // Load tolerates a missing culture key by using TryGetValue. These lookups use the
-                // indexer directly instead.
-                i.MainTitle = i._model.Name[_CurrentRegionName];
+                // Load tolerates a missing culture key by using TryGetValue. These lookups do the
+                // same.
+                string text = string.Empty;
+                i._model.Name.TryGetValue(_CurrentRegionName, out text);
+                i.MainTitle = text;
 
                 foreach (GSM2Lib.ParametrViewModel p in i.ParametrCollection)
                 {
-                    p.Title = p._model.Title[_CurrentRegionName];
-                    p.Hint = p._model.Hint[_CurrentRegionName];
+                    p._model.Title.TryGetValue(_CurrentRegionName, out text);
+                    p.Title = text;
+                    p._model.Hint.TryGetValue(_CurrentRegionName, out text);
+                    p.Hint = text;
                     foreach (Control t in p.Controls)
                     {
                         (t.DataContext as GSM2Lib.ViewModel.Editors.IParamEditorVM).UpdateTitles();
