@@ -1253,7 +1253,7 @@ namespace GSM4Lib.ViewModel
                                 {
                                     return mesRes;
                                 }
-                                if (mesRes.Result == Results.UserStop)
+                                if (mesRes.Result == Results.UserStop || Token.IsCancellationRequested)
                                 {
                                     return mesRes;
                                 }
@@ -1777,8 +1777,11 @@ namespace GSM4Lib.ViewModel
         public Scsd GetScsd()
         {
             Scsd scopeValues = null;
+            bool finished = false;
             ExecuteMessaging(() =>
             {
+              try
+              {
                 MessagingResult mesRes = MessagingResult.Success();
                 var selectedChannel = MainClass.Channels.FirstOrDefault(x => x.ChannelType == SendingChannel.DirectChannel);
                 mesRes = selectedChannel.Open();
@@ -1793,8 +1796,13 @@ namespace GSM4Lib.ViewModel
                 }
                 scopeValues = ParseStatusResponce.StatusDiscCollection[0].Scope;
                 return mesRes;
+              }
+              finally
+              {
+                finished = true;
+              }
             });
-            while (scopeValues == null)
+            while (scopeValues == null && finished == false)
             {
                 Thread.Sleep(100);
             }
