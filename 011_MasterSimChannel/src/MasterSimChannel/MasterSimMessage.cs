@@ -385,8 +385,7 @@ namespace MasterSimChannel
             else
             {
                 List<string> listMess = new List<string>();
-                DisplayMessages(out listMess, (SmsStorageType)storage);
-                return MessagingResult.Success(listMess);
+                return DisplayMessages(out listMess, (SmsStorageType)storage);
             }
         }
 
