@@ -300,10 +300,10 @@ namespace MasterSimChannel.SettingPanel.ViewModel
                     rk1 = Registry.LocalMachine;
                     string path = @"SYSTEM\CurrentControlSet\Control\Class\{4D36E96D-E325-11CE-BFC1-08002BE10318}\" + keyName;
                     rk2 = rk1.OpenSubKey(path);
-                    // A device subkey without AttachedTo or Model throws here. The empty catch
-                    // ends the scan and keeps the entries added so far.
-                    portKey = rk2.GetValue("AttachedTo").ToString();
-                    modemName = rk2.GetValue("Model").ToString();
+                    // A device subkey without AttachedTo or Model is skipped.
+                    portKey = rk2.GetValue("AttachedTo")?.ToString();
+                    modemName = rk2.GetValue("Model")?.ToString();
+                    if (portKey == null || modemName == null) continue;
 
                     // Appends "1" until the name is unique: a second "X" becomes "X1" and a third
                     // becomes "X11".
