@@ -199,12 +199,14 @@ namespace GSM2Lib.ViewModel.Editors
 
         public void UpdateTitles()
         {
-            Header = _Param.GsmValues.FirstOrDefault(x => x.MarkForUserMode == _MarkForUserMode).ValueName[CultureInfo.CurrentCulture.Name];
+            _Param.GsmValues.FirstOrDefault(x => x.MarkForUserMode == _MarkForUserMode).ValueName.TryGetValue(CultureInfo.CurrentCulture.Name, out string header);
+            Header = header;
             int i = 0;
             // Same ShowIndex order as FillFieldCollection, so CheckBoxs[i] gets its own title.
             foreach (BitValue bv in (_Param.GsmValues.FirstOrDefault(x => x.MarkForUserMode == _MarkForUserMode) as GsmValueBitField).BitValues.OrderBy(x => x.ShowIndex))
             {
-                CheckBoxs[i].Title = bv.Name[CultureInfo.CurrentCulture.Name];
+                bv.Name.TryGetValue(CultureInfo.CurrentCulture.Name, out string name);
+                CheckBoxs[i].Title = name;
                 i++;
             }
         }
@@ -238,7 +240,7 @@ namespace GSM2Lib.ViewModel.Editors
             ValidCollection.Add("Checked", true);
             // Reading the bit and setting it back stores the value as a ulong and validates it. No
             // parent handler is subscribed yet, so the parent is not notified here.
-            Checked = IsBitSet(Convert.ToInt32((_Param.GsmValues.FirstOrDefault(x => x.MarkForUserMode == _MarkForUser)).Value), ValuableIndex - 1);
+            Checked = (Convert.ToUInt64((_Param.GsmValues.FirstOrDefault(x => x.MarkForUserMode == _MarkForUser)).Value) & (1UL << (ValuableIndex - 1))) != 0;
         }
 
         private string _title;
@@ -278,8 +280,8 @@ namespace GSM2Lib.ViewModel.Editors
         {
             get
             {
-                // Value must fit in an Int32 here, or Convert.ToInt32 throws OverflowException.
-                return IsBitSet(Convert.ToInt32((_Param.GsmValues.FirstOrDefault(x => x.MarkForUserMode == _MarkForUser)).Value), ValuableIndex - 1);
+                // Value is read as a ulong, matching the setter, so all 64 bits can be tested.
+                return (Convert.ToUInt64((_Param.GsmValues.FirstOrDefault(x => x.MarkForUserMode == _MarkForUser)).Value) & (1UL << (ValuableIndex - 1))) != 0;
             }
             set
             {
