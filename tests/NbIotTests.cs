@@ -64,6 +64,14 @@ namespace JaltaRen.Tests
             Assert.Equal(1L, read.model.Parameters.Single(p => p.Header == 0x44).GsmValues[0].Value);
             Assert.Equal(12L, read.model.Parameters.Single(p => p.Header == 0x45).GsmValues[0].Value);
             Assert.Equal("pool.ntp.org", read.model.Parameters.Single(p => p.Header == 0x2B).GsmValues[3].Value);
+
+            // new password and bands without the mode still go in the last message
+            var noMode = Shipped();
+            noMode.model.Parameters.Single(p => p.Header == 0x44).Send = false;
+            noMode.model.Parameters.Single(p => p.Header == 0x2A).Send = true;
+            texts = TextCreator.CreateTextForSms("1234", noMode, null);
+            Assert.StartsWith(Header + "2A", texts.Last());
+            Assert.EndsWith("17" + "450C17" + "03", texts.Last());
         }
 
         /// <summary>

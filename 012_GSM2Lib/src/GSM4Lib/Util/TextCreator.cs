@@ -892,6 +892,7 @@ namespace GSM4Lib.Util
                     // Strips the closing "03" so the added text lands inside the message.
                     endSMSTemp = smsWithotSP[i].bodySMS.Remove(smsWithotSP[i].bodySMS.Length - 2);
                     endSMSTemp = endSMSTemp + lastSendParam;
+                    isContain = false;
                     endSMSTemp = endSMSTemp + END_SMS;
                     labelSMSTemp = smsWithotSP[i].labSMS + Resources.Param_NbIotModuleModeWork + ", ";
                     endSMS = (endSMSTemp, labelSMSTemp);
@@ -914,7 +915,7 @@ namespace GSM4Lib.Util
                 {
                     // A message too long for the text leads to a separate message holding only the
                     // header and the mode text. isContain then keeps every existing message in the
-                    // list.
+                    // list unless a later message has room.
                     isContain = true;
                     var sb = new StringBuilder();
                     CreateSmsBegining(ref sb, Password);
@@ -1507,11 +1508,11 @@ namespace GSM4Lib.Util
                 PushInSMSModuleModeWorkAndBands(SmsList, Password, ModuleModeWorkText, bandsParamText);
                 return;
             }
-            //Все три параметра
-            if (!string.IsNullOrEmpty(ModuleModeWorkText) && !string.IsNullOrEmpty(newPasswordParamText) && !string.IsNullOrEmpty(bandsParamText))
+            //Есть newPasswordParamText и bandsParamText, ModuleModeWorkText может отсутствовать
+            if (!string.IsNullOrEmpty(newPasswordParamText) && !string.IsNullOrEmpty(bandsParamText))
             {
-                // Combinations with band text but no mode text match none of these branches and
-                // add nothing to SmsList.
+                // Band text with neither mode text nor new password matches none of these branches and
+                // adds nothing to SmsList.
                 PushInSMSModuleModeWorkAndBandsAndNewPassword(SmsList, Password, ModuleModeWorkText, newPasswordParamText, bandsParamText);
             }
         }
@@ -1652,7 +1653,7 @@ namespace GSM4Lib.Util
             for (int i = 0; i < SmsList.Count; i++)
             {
                 // Order in the message is new password, bands, then mode last.
-                if (SmsList[i].Length <= 126)
+                if (SmsList[i].Length <= 106)
                 {
                     SmsList[i] = SmsList[i].Remove(SmsList[i].Length - 2);
                     SmsList[i] = SmsList[i] + newPasswordText;
