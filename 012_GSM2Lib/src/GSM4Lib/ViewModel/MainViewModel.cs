@@ -1634,32 +1634,40 @@ namespace GSM4Lib.ViewModel
         }
 
         /// <summary>
-        /// Blocks the caller, polling every 100 ms, until the background exchange has stored the
-        /// parsed scope.
+        /// Blocks the caller, polling every 100 ms, until the background exchange has finished.
+        /// Returns null when the scope could not be read.
         /// </summary>
         public Scsd GetScsd()
         {
             Scsd scopes = null;
+            bool done = false;
 
             ExecuteMessaging(() =>
             {
-                MessagingResult result = MessagingResult.Success();
+                try
+                {
+                    MessagingResult result = MessagingResult.Success();
 
-                var channel = MainClass.Channels.FirstOrDefault(x => x.ChannelType == SendingChannel.DirectChannel) as IChannel;
-                result = channel.Open();
-                // WrongModule is tolerated on open and on send, so the scope is still read when a
-                // different module answers.
-                if (result.Result != Results.Success && result.Result != Results.WrongModule)
-                    return result;
-                result = channel.Send(new List<string>() { TextCreator.GainTextForRequestStatus(MainClass.AccessPassword) }, MainClass.modul.Platforms[0], Token, null, null);
+                    var channel = MainClass.Channels.FirstOrDefault(x => x.ChannelType == SendingChannel.DirectChannel) as IChannel;
+                    result = channel.Open();
+                    // WrongModule is tolerated on open and on send, so the scope is still read when a
+                    // different module answers.
+                    if (result.Result != Results.Success && result.Result != Results.WrongModule)
+                        return result;
+                    result = channel.Send(new List<string>() { TextCreator.GainTextForRequestStatus(MainClass.AccessPassword) }, MainClass.modul.Platforms[0], Token, null, null);
 
-                if (result.Result != Results.Success && result.Result != Results.WrongModule)
+                    if (result.Result != Results.Success && result.Result != Results.WrongModule)
+                        return result;
+                    scopes = ParseStatusResponce.StatusDiscCollection[0].Scope;
                     return result;
-                scopes = ParseStatusResponce.StatusDiscCollection[0].Scope;
-                return result;
+                }
+                finally
+                {
+                    done = true;
+                }
             });
 
-            while (scopes == null)
+            while (!Volatile.Read(ref done))
                 Thread.Sleep(100);
 
             return scopes;
