@@ -22,9 +22,8 @@ namespace JaltaRen.utils.validation
             validationErrors = new List<string>();
 
             int _max = 0;
-            // Non-numeric text parses as 0 and is then checked against the range. Example: "abc"
-            // passes whenever minValue is 0 or less.
-            int.TryParse(text, out _max);
+            // Non-numeric text is reported as outside both bounds.
+            bool parsed = int.TryParse(text, out _max);
 
             if (string.IsNullOrEmpty(text))
             {
@@ -32,11 +31,11 @@ namespace JaltaRen.utils.validation
             }
             else
             {
-                if (_max < minValue)
+                if (!parsed || _max < minValue)
                 {
                     validationErrors.Add($"{Properties.Resources.Lang_ValidateMinimum}{minValue}");
                 }
-                if (_max > maxValue)
+                if (!parsed || _max > maxValue)
                 {
                     validationErrors.Add($"{Properties.Resources.Lang_ValidateMaximum}{maxValue}");
                 }
