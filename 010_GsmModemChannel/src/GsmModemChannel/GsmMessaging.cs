@@ -949,8 +949,7 @@ namespace GsmModemChannel
             else
             {
                 var smsString = new List<string>();
-                DisplayMessages(out smsString, (SmsStorageType)storage);
-                return MessagingResult.Success(smsString);
+                return DisplayMessages(out smsString, (SmsStorageType)storage);
             }
         }
 
