@@ -265,9 +265,9 @@ namespace GsmModemChannel.SettingPanel.ViewModel
 		}
 
         /// <summary>
-        /// Reads each device subkey's AttachedTo (port) and Model values. Any exception ends the
-        /// scan silently and keeps the entries read so far, for example a missing key or a missing
-        /// value, whose ToString then fails.
+        /// Reads each device subkey's AttachedTo (port) and Model values; a subkey without either is
+        /// skipped. Any exception ends the scan silently and keeps the entries read so far, for
+        /// example a missing key.
         /// </summary>
         private void MatchPortsToModems()
         {
@@ -293,8 +293,10 @@ namespace GsmModemChannel.SettingPanel.ViewModel
 					subKey =
 						Microsoft.Win32.Registry.LocalMachine
 							.OpenSubKey($"SYSTEM\\CurrentControlSet\\Control\\Class\\{{4D36E96D-E325-11CE-BFC1-08002BE10318}}\\{subKeyName}");
-					ports = subKey.GetValue("AttachedTo").ToString();
-					modems = subKey.GetValue("Model").ToString();
+					ports = subKey.GetValue("AttachedTo")?.ToString();
+					modems = subKey.GetValue("Model")?.ToString();
+					if (ports == null || modems == null)
+						continue;
 					// Repeated model names get '1' appended until unique. A second "ModemX"
 					// becomes "ModemX1", and a third becomes "ModemX11".
 					while (modemsDict.ContainsKey(modems))
