@@ -468,8 +468,7 @@ namespace JaltaRen.utils.SmsSupporter
 
         private void PushSpecialParameteesInSMS(List<string> SmsList, string Password, string ModuleModeWorkText, string newPasswordParamText, string bandsParamText)
         {
-            // Only these five combinations are handled; bands alone, or bands with only a new
-            // password, add nothing to the list.
+            // Only these five combinations are handled; bands alone add nothing to the list.
             if (!string.IsNullOrEmpty(ModuleModeWorkText) && string.IsNullOrEmpty(newPasswordParamText) && string.IsNullOrEmpty(bandsParamText))
             {
                 PushInSMSOnlyModuleModeWork(SmsList, Password, ModuleModeWorkText);
@@ -490,7 +489,7 @@ namespace JaltaRen.utils.SmsSupporter
                 PushInSMSModuleModeWorkAndBands(SmsList, Password, ModuleModeWorkText, bandsParamText);
             }
 
-            else if (!string.IsNullOrEmpty(ModuleModeWorkText) && !string.IsNullOrEmpty(newPasswordParamText) && !string.IsNullOrEmpty(bandsParamText))
+            else if (!string.IsNullOrEmpty(newPasswordParamText) && !string.IsNullOrEmpty(bandsParamText))
             {
                 PushInSMSModuleModeWorkAndBandsAndNewPassword(SmsList, Password, ModuleModeWorkText, newPasswordParamText, bandsParamText);
             }
