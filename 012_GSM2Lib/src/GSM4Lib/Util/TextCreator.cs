@@ -973,6 +973,7 @@ namespace GSM4Lib.Util
                     var labelSMSTemp = string.Empty;
                     endSMSTemp = smsWithotSP[i].bodySMS.Remove(smsWithotSP[i].bodySMS.Length - 2);
                     endSMSTemp = endSMSTemp + newPasswordParamText;
+                    isContain = false;
                     endSMSTemp = endSMSTemp + END_SMS;
                     labelSMSTemp = smsWithotSP[i].labSMS + Resources.Param_NbIotModuleModeWork + ", ";
                     endSMS = (endSMSTemp, labelSMSTemp);
@@ -1052,6 +1053,7 @@ namespace GSM4Lib.Util
                     // The new password goes before the mode text, so the mode stays the last
                     // parameter.
                     endSMSTemp = endSMSTemp + newPasswordParamText + lastSendParam;
+                    isContain = false;
                     endSMSTemp = endSMSTemp + END_SMS;
                     labelSMSTemp = smsWithotSP[i].labSMS + Resources.LangPasswordNew + ", " + Resources.Param_NbIotModuleModeWork + ", ";
                     endSMS = (endSMSTemp, labelSMSTemp);
