@@ -1492,7 +1492,7 @@ namespace GSM2Lib.ViewModel
                                 }
                                 else
                                 {
-                                    if (message.Result == Results.UserStop)
+                                    if (message.Result == Results.UserStop || Token.IsCancellationRequested)
                                     {
                                         return message;
                                     }
