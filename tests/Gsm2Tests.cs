@@ -22,7 +22,7 @@ using Xunit;
 namespace JaltaRen.Tests
 {
     /// <summary>
-    /// Модуль GSM II (008 + 012/src/GSM2Lib) с поставляемым "Configuration files/GSM II.json". Окно модуля
+    /// Модуль GSM II (008 + NB01Lib/src/GSM2Lib) с поставляемым "Configuration files/GSM II.json". Окно модуля
     /// (MainView, MainViewModel, GSM2FrameVM, экспертный режим) - WPF и не создаётся: параметры модели
     /// наполняются так, как их наполняет ExpertFrameViewModel (Model.AddParameters по группам modul).
     /// </summary>

@@ -3,7 +3,7 @@
  * Oblatia.TpoCommunication.Communication. Настройки драйвера (ExecuteSetting) - текст
  * "адрес:порт" IPv4; Activate соединяется с ним по TCP, SendString / GetString передают байты
  * как есть. Окна настроек нет: ShowSetting ничего не меняет. Собирается gcc при сборке
- * 003_ChannelTcpIpDalnovo (POSIX-сокеты). */
+ * ChannelTcpIpDalnovo (POSIX-сокеты). */
 #include <arpa/inet.h>
 #include <errno.h>
 #include <netinet/in.h>
