@@ -189,7 +189,7 @@ namespace Oblatia.Tpo
             else
             {
                 var del = Marshal.GetDelegateForFunctionPointer(funcaddr, type);
-                return (Delegate)del;
+                return del;
             }
         }
 

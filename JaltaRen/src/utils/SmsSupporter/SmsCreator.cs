@@ -647,7 +647,7 @@ namespace JaltaRen.utils.SmsSupporter
 
             for (int i = 0; i < paramSmsText.Count; i++)
             {
-                stringBuilder.Append(paramSmsText[i].ToString());
+                stringBuilder.Append(paramSmsText[i]);
 
                 // When a parameter pushes the text past 118 characters, the text collected before
                 // it is sent, and i-- retries that parameter in a new message.

@@ -1433,7 +1433,7 @@ namespace GSM4Lib.Util
 
             for (int i = 0; i < paramSmsText.Count; i++)
             {
-                sb.Append(paramSmsText[i].ToString());
+                sb.Append(paramSmsText[i]);
                 sumCounter++;
                 if (sb.Length > 118) //Смс сообщение 160 символов, следовательно 160/8=20, в UTF-16 записано и станет в 2 раза больше (40).
                 {
