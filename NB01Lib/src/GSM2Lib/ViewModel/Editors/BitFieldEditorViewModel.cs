@@ -240,7 +240,7 @@ namespace GSM2Lib.ViewModel.Editors
             ValidCollection.Add("Checked", true);
             // Reading the bit and setting it back stores the value as a ulong and validates it. No
             // parent handler is subscribed yet, so the parent is not notified here.
-            Checked = (Convert.ToUInt64((_Param.GsmValues.FirstOrDefault(x => x.MarkForUserMode == _MarkForUser)).Value) & (1UL << (ValuableIndex - 1))) != 0;
+            Checked = IsBitSet(Convert.ToUInt64((_Param.GsmValues.FirstOrDefault(x => x.MarkForUserMode == _MarkForUser)).Value), ValuableIndex - 1);
         }
 
         private string _title;
@@ -281,7 +281,7 @@ namespace GSM2Lib.ViewModel.Editors
             get
             {
                 // Value is read as a ulong, matching the setter, so all 64 bits can be tested.
-                return (Convert.ToUInt64((_Param.GsmValues.FirstOrDefault(x => x.MarkForUserMode == _MarkForUser)).Value) & (1UL << (ValuableIndex - 1))) != 0;
+                return IsBitSet(Convert.ToUInt64((_Param.GsmValues.FirstOrDefault(x => x.MarkForUserMode == _MarkForUser)).Value), ValuableIndex - 1);
             }
             set
             {
@@ -339,11 +339,11 @@ namespace GSM2Lib.ViewModel.Editors
         }
 
         /// <summary>
-        /// pos is zero-based; the result is meaningful for positions 0 to 31.
+        /// pos is zero-based, 0 to 63.
         /// </summary>
-        private bool IsBitSet(int b, int pos)
+        private bool IsBitSet(ulong b, int pos)
         {
-            return (b & (1 << pos)) != 0;
+            return (b & (1UL << pos)) != 0;
         }
     }
 }
