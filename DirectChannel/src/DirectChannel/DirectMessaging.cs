@@ -253,7 +253,7 @@ namespace DirectChannel
                         {
                             answer = OnOnceSendMessage?.Invoke(phoneNumber, answer.RecivedMessage[0], ModulePlatform) ?? answer;
                             // Any handler result other than success stops the whole batch.
-                            if (answer == null || answer.Result == Results.Success)
+                            if (answer.Result == Results.Success)
                             {
                                 break;
                             }
