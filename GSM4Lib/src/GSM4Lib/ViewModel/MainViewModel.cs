@@ -1771,8 +1771,8 @@ namespace GSM4Lib.ViewModel
 
         /// <summary>
         /// Blocks the caller, polling every 100 ms, until the background exchange has stored a
-        /// non-null scope from the first status entry. A WrongModule result still lets the scope be
-        /// read.
+        /// non-null scope from the first status entry, or has ended without it (then null is
+        /// returned). A WrongModule result still lets the scope be read.
         /// </summary>
         public Scsd GetScsd()
         {
