@@ -270,6 +270,9 @@ namespace JaltaRen.Tests
         public void SmpDecoderPacksAndUnpacksDynamValues()
         {
             Assert.Equal(new byte[] { 0xAC, 0x02 }, SmpDecoder.PackSmpDynamValue64(300));
+            // Знаковое: положительное - как беззнаковое, у отрицательного старшие биты - единицы.
+            Assert.Equal(new byte[] { 0xAC, 0x02 }, SmpDecoder.PackSmpDynamSign64(300));
+            Assert.Equal(new byte[] { 0x7B }, SmpDecoder.PackSmpDynamSign64(-5));
             // Полная последняя группа со старшим битом получает 00, чтобы не читаться как знак.
             var packed = SmpDecoder.PackSmpDynamValue64(64);
             Assert.Equal(new byte[] { 0xC0, 0x00 }, packed);

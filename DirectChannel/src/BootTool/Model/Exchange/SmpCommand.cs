@@ -69,8 +69,9 @@ namespace BootTool.Model.Exchange
             return new SmpCommand() { AtomCode = atomCode, Cmd = SmpCommandTypes.CMD_PERFORM_ACTION, ValueType = vt, _writeBuffer = SmpDecoder.PackSmpDynamValue64(value)  };
         }
         /// <summary>
-        /// Signed arguments go through PackSmpDynamSign64, which fills the unused bits of the last
-        /// group with ones. Example: -5 packs to 7B.
+        /// Signed arguments go through PackSmpDynamSign64, which packs a value of 0 or more as
+        /// unsigned and fills the unused bits of a negative one's last group with ones. Example: -5
+        /// packs to 7B.
         /// </summary>
         public static SmpCommand CreateActionSInt(UInt32 atomCode, Int64 value, SmpGetValuesType vt = SmpGetValuesType.SMP_VT_UINT)
         {

@@ -31,7 +31,7 @@ namespace BootTool.Model.Exchange
         }
         public static List<byte> PackSmpDynamSign64(Int64 value64)
         {
-            return PackSmpDynamBuffer(BitConverter.GetBytes(value64).ToList(), true);
+            return PackSmpDynamBuffer(BitConverter.GetBytes(value64).ToList(), value64 < 0);
         }
 
         /// <summary>
