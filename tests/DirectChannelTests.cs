@@ -32,6 +32,8 @@ namespace JaltaRen.Tests
         {
             public string Ident = "/EKT5CE304v12\r\n";
             public string Password = "777777";
+            /// <summary> Столько первых запросов открытия получают ответ с ошибкой счётчика. </summary>
+            public int OpenErrors;
             public Dictionary<string, string> Values = new Dictionary<string, string>();
             /// <summary> Линия портит каждый кадр с BCC. </summary>
             public bool Noisy;
@@ -61,7 +63,7 @@ namespace JaltaRen.Tests
                         return;
                     Take(text[0] == '/' ? text.TrimEnd() : "ACK" + text.Substring(1).TrimEnd());
                     if (text[0] == '/')
-                        Send(Encoding.ASCII.GetBytes(Ident));
+                        Send(Encoding.ASCII.GetBytes(OpenErrors-- > 0 ? "/ERR01\r\n" : Ident));
                     else
                         Send(Frame(SOH, "P0\x02(012345678)"));
                     return;
@@ -146,6 +148,18 @@ namespace JaltaRen.Tests
             expected.Add("B0");
             Assert.Equal(expected, meter.Requests);
             Assert.Equal(0, meter.Damaged);
+        }
+
+        [Fact]
+        public void MekOpenRetriedAfterMeterErrorUsesTypeOfRetry()
+        {
+            var meter = Meter304();
+            meter.OpenErrors = 4; // все четыре попытки первого открытия
+
+            new SimpleMek { CommInterface = meter }.OpenDirect("", "777777", 1, 20);
+
+            // Обрыв, повторное открытие; тип 304 из его ответа ведёт к DIREC, а не к SCSD_.
+            Assert.Equal(new[] { "B0", "/?!", "ACK051", "P1(777777)", "R1MODEL()", "W1DIREC(20)", "B0" }, meter.Requests.Skip(4));
         }
 
         [Fact]

@@ -539,6 +539,7 @@ namespace DirectChannel
                 // On METER_ERROR the session is broken off and the open request is sent once more.
                 CloseSession();
                 result = ExecuteReuqest(CommandTypes.OPEN, TempBytes.ToList(), out cetype1, out error);
+                cetype = cetype1;
             }
             if (result != RESIVE_RESULTS.OK)
                 return result;
