@@ -43,6 +43,8 @@ namespace JaltaRen.Tests
             Assert.Equal(Results.Error, result.Result);
             Assert.Equal(Resources.Error_Modem_EmptyComPort, result.Message);
             Assert.False(channel.IsOpen());
+            // Чтение настроек с SIM отдаёт ту же ошибку открытия.
+            Assert.Equal(Resources.Error_Modem_EmptyComPort, channel.LoadFromStorage(0, true).Message);
         }
 
         [Fact]

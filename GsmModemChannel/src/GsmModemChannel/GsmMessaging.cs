@@ -917,10 +917,12 @@ namespace GsmModemChannel
             System.Threading.Thread.Sleep(1000);
             MessagingResult.Success(null);
 
-            GetDecoderShortMessages(out DecodedShortMessage[] shortMessages, SmsStorageType.Sim);
+            var readResult = GetDecoderShortMessages(out DecodedShortMessage[] shortMessages, SmsStorageType.Sim);
 
             if (onlyData)
             {
+                if (readResult.Result != ChannelBase.Results.Success)
+                    return readResult;
                 var sb = new StringBuilder();
                 var resultString = string.Empty;
                 string test;
