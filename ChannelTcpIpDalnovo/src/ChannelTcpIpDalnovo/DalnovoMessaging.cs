@@ -267,10 +267,13 @@ namespace ChannelTcpIpDalnovo
         {
             try
             {
-                // A new library instance is created on every Open. The stored settings must be
-                // applied before Activate so the connection uses them. OnOpenPort is raised only
-                // after Activate returns without throwing.
+                // A new library instance is created on every Open, and the previous one is disposed
+                // once it is loaded. The stored settings must be applied before Activate so the
+                // connection uses them. OnOpenPort is raised only after Activate returns without
+                // throwing.
+                var previous = comm;
                 comm = new Oblatia.TpoCommunication.Communication(SettingsCurrent.DllPath);
+                previous?.Dispose();
                 if (SettingsCurrent.DalnovoDllSettings != null)
                 {
                     comm.SetSettings(SettingsCurrent.DalnovoDllSettings);
